@@ -1,0 +1,43 @@
+using UnityEngine;
+
+using PriveLio.Visual;
+using PriveLio.Context;
+using PriveLio.Diagnostics;
+
+public static class LeaderboardReporter
+{
+
+	private static System.Action<bool> reportHandler;
+	
+	public static void SyncLeaderBoard()
+	{
+		
+		int points = 0;
+		int balls = 0;
+		
+		points = GameData.TotalRollingPoint();
+		
+		// The "balls" score counts cleared themes, e.g. 3 of 5 cleared posts 3.
+		for (int i = 0; i < DataContainer<Data.Root>.Data.themes.Length; i++)
+		{
+			if (GameData.IsThemeClear(i))
+			{
+				balls++;
+			}
+		}
+		
+		ReportReaderBoard("points", points);
+		ReportReaderBoard("balls", balls);
+		
+	}
+	
+	private static void ReportReaderBoard(string keyName, int score)
+	{
+		Debugger.Assert(!ReferenceEquals(keyName, null), "LeaderboardReporter.ReportReaderBoard :: keyName is NULL.");
+		
+		string lb = string.Format("com.privelio.ap.rolltheballhiddenpath.leaderboard.{0}", keyName);
+		string refelctedName = SocialPlatformBase.GetSocialKey(lb);
+		// The result is ignored and nothing is stored, so every sync posts both scores again.
+		Social.ReportScore(score, refelctedName, success => { });
+	}
+}
