@@ -830,14 +830,14 @@ public sealed class DataBuilder : TypeModel {
   /// The case numbers must match the indexes in knownTypes, for example 4 for Data.Root. An unknown
   /// key falls through and writes nothing.
   /// </summary>
-  protected internal override void Serialize(int key, object value, ProtoWriter dest) { switch (key) {
+  protected override void Serialize(int key, object value, ProtoWriter dest) { switch (key) {
       case 0: Write((Data.GameData)value, dest);break; case 1: Write((Data.LevelInfo)value, dest);break; case 2: Write((Data.Package)value, dest);break; case 3: Write((Data.pieceInfo)value, dest);break; case 4: Write((Data.Root)value, dest);break; case 5: Write((Data.Solve)value, dest);break; case 6: Write((Data.solveInfo)value, dest);break; case 7: Write((Data.Theme)value, dest);break; case 8: Write((Data.Tutorial)value, dest);break;
   } }
   /// <summary>
   /// An unknown key returns null instead of throwing. The casts assume the value passed in is null
   /// or of the type that matches the key.
   /// </summary>
-  protected internal override object Deserialize(int key, object value, ProtoReader source) { switch (key) {
+  protected override object Deserialize(int key, object value, ProtoReader source) { switch (key) {
       case 0: return Read((Data.GameData)value, source);
       case 1: return Read((Data.LevelInfo)value, source);
       case 2: return Read((Data.Package)value, source);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-using PriveLio.Context;
+using static PriveLio.Context;
 using PriveLio.Diagnostics;
 using PriveLio.Extension;
 

@@ -548,7 +548,7 @@ public class BoardManager : MonoBehaviour
 	private void ClickTiles(ITile tile)
 	{
 		// 이미 눌린 타일인 경우 OR 숫자가 0인 경우 OR type이 none인 경우
-		if (tile.GetNumber <= 0 && tile.GetTileType == TILETYPE.NONE)
+		if (tile.GetNumber <= 0 && tile.GetTileType == TILETYPE.NORMAL)
 		{
 			ball.CantMove(tile.transform.localPosition); // 이동 불가 
 			return;
@@ -730,7 +730,7 @@ public class BoardManager : MonoBehaviour
 				StartMoveBall();
 			}
 			
-			if (tempTile.GetTileType != TILETYPE.NONE && tempTile.GetTileType != TILETYPE.END)
+			if (tempTile.GetTileType != TILETYPE.NORMAL && tempTile.GetTileType != TILETYPE.END)
 			{
 				ITile temp = GetBlockerNext(tempTile);
 				// A second blocker with an invalid landing stops chaining here. That return also
@@ -820,7 +820,7 @@ public class BoardManager : MonoBehaviour
 		{
 			// Only plain numbered tiles pop a step later. Blockers stay in place.
 			ITile tempTile = popQueue.Dequeue();
-			if (tempTile.GetTileType == TILETYPE.NONE)
+			if (tempTile.GetTileType == TILETYPE.NORMAL)
 			{
 				tempTile.PopTile();
 			}
@@ -882,7 +882,7 @@ public class BoardManager : MonoBehaviour
 				}
 				
 				// 숫자가 1이상이고 & none 타일인 경우
-				if (tempTile.GetNumber > 0 && tempTile.GetTileType == TILETYPE.NONE)
+				if (tempTile.GetNumber > 0 && tempTile.GetTileType == TILETYPE.NORMAL)
 				{
 					return false;
 				}
@@ -950,7 +950,7 @@ public class BoardManager : MonoBehaviour
 	private bool IsBlocker(ITile tile)
 	{
 		// none, start, end가 아니면 전부 blocker
-		if (tile.GetTileType == TILETYPE.NONE ||
+		if (tile.GetTileType == TILETYPE.NORMAL ||
 		    tile.GetTileType == TILETYPE.START ||
 		    tile.GetTileType == TILETYPE.END)
 			return false;
@@ -1053,7 +1053,7 @@ public class BoardManager : MonoBehaviour
 		{
 			if (TileList[i].GetX == x && TileList[i].GetY == y)
 			{
-				if (TileList[i].GetTileType == TILETYPE.NONE)
+				if (TileList[i].GetTileType == TILETYPE.NORMAL)
 				{
 					if (TileList[i].GetNumber > maxnum)
 					{
@@ -1402,7 +1402,7 @@ public class BoardManager : MonoBehaviour
 		
 		// none타입이고 숫자가 0이라면 return
 		if (tile.GetNumber == 0 && 
-		    tile.GetTileType == TILETYPE.NONE)
+		    tile.GetTileType == TILETYPE.NORMAL)
 			return false;
 
 		// 해당 타일이 jump 타입

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using PriveLio;
-using PriveLio.Context;
+using static PriveLio.Context;
 using PriveLio.Diagnostics;
 using SeltaVex;
 using Holoville.HOTween;

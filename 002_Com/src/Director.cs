@@ -141,7 +141,7 @@ public class Director : MonoBehaviour
 		{
 			if(success == true )
 			{			
-				SocialInfoReporter.SyncAchievements();				
+				AchievementReporter.SyncAchievement();				
 				Context.SocialPlatformBase.ShowAchievementsUI();
 				Context.SocialPlatformBase.Authenticate(null);
 			}

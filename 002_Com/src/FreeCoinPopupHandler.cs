@@ -1,5 +1,5 @@
 using PriveLio;
-using PriveLio.Context;
+using static PriveLio.Context;
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;

@@ -558,4 +558,62 @@ public class GameData {
 		return LevelType;
 	}
 
+	#region 스핀
+
+	/// <summary>
+	/// The daily spin is free when no next spin time is saved yet, or when that time has come.
+	/// SPIN_REWARD_TIME holds the next spin time as "yyyy/MM/dd HH:mm:ss", which PushAlarm also
+	/// reads.
+	/// </summary>
+	public static bool canSpin()
+	{
+		DateTime spinTime;
+		string saved = PlayerPrefs.GetString("SPIN_REWARD_TIME", "NONE");
+		if(!DateTime.TryParse(saved, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out spinTime))
+		{
+			return true;
+		}
+
+		return DateTime.Now >= spinTime;
+	}
+
+	/// <summary>
+	/// The time left until the next free spin, as hours, minutes and seconds: "11:59:59". Once the
+	/// spin is free, or when no time is saved, it is "00:00:00".
+	/// </summary>
+	public static string GetSpinTime()
+	{
+		DateTime spinTime;
+		string saved = PlayerPrefs.GetString("SPIN_REWARD_TIME", "NONE");
+		TimeSpan remain = TimeSpan.Zero;
+		if(DateTime.TryParse(saved, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out spinTime) && spinTime > DateTime.Now)
+		{
+			remain = spinTime - DateTime.Now;
+		}
+
+		return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)remain.TotalHours, remain.Minutes, remain.Seconds);
+	}
+
+	/// <summary>
+	/// Moves the next spin time by the given hours, counted from the saved time while that is still
+	/// ahead, else from now: SetSpinTime(12) after a spin gives 12 hours to wait, and SetSpinTime(-4)
+	/// while waiting takes 4 hours off the wait.
+	/// </summary>
+	public static void SetSpinTime(int hours)
+	{
+		DateTime now = DateTime.Now;
+		DateTime spinTime;
+		string saved = PlayerPrefs.GetString("SPIN_REWARD_TIME", "NONE");
+		if(!DateTime.TryParse(saved, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out spinTime) || spinTime < now)
+		{
+			spinTime = now;
+		}
+
+		spinTime = spinTime.AddHours(hours);
+		PlayerPrefs.SetString("SPIN_REWARD_TIME", spinTime.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
+		PlayerPrefs.Save();
+	}
+
+	#endregion
+
 }

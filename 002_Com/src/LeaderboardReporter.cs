@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using PriveLio.Visual;
-using PriveLio.Context;
+using static PriveLio.Context;
 using PriveLio.Diagnostics;
 
 public static class LeaderboardReporter

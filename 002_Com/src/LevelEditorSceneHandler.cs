@@ -109,7 +109,7 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
                     
 					if (tile != null)
                     {
-						tile.SetType(MenuTileTypeEnum.Empty, 0, 0);
+						tile.SetType((int)editorTile.EDITORTILE.EMPTY, 0, 0);
                     }
 				}
 			}
@@ -160,7 +160,7 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			
 			tile = go.GetComponent<editorTile>();
 			tile.SetPos(xPos, yPos);
-			tile.SetType(MenuTileTypeEnum.Normal, 0, 0);
+			tile.SetType((int)editorTile.EDITORTILE.NORMAL_1, 0, 0);
 			
 			tileList.Add(tile);
 			
@@ -625,7 +625,7 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			tile.SetPos(xPos, yPos);
 			// The tile number comes from answer, not num. pieces must be in the same column-major
 			// order and hold widthCount * heightCount entries.
-			tile.SetDataType((MenuTileTypeEnum)level.pieces[i].type, level.pieces[i].answer,  level.pieces[i].jumpDir, level.pieces[i].warpCol);
+			tile.SetDataType(level.pieces[i].type, level.pieces[i].answer,  level.pieces[i].jumpDir, level.pieces[i].warpCol);
 		
 			tileList.Add(tile);
 		
@@ -693,7 +693,7 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		
 		if (tile != null)
 		{
-			tile.SetType((MenuTileTypeEnum)this.selectedTileType, this.jumpTileType, this.warpTileType);
+			tile.SetType(this.selectedTileType, this.jumpTileType, this.warpTileType);
 		}
 	}
 	

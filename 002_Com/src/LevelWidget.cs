@@ -34,7 +34,7 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 
 		// A level only pulses when it is open and not yet cleared, so the animation marks the next
 		// level to play.
-		if (Data.DataContainer<Data.Root>.Data.packages[packageIdx].IsOpenedLevel(level))
+		if (DataContainer<Data.Root>.Data.packages[packageIdx].IsOpenedLevel(level))
 		{
 			OpenLevel(true);
 
@@ -63,7 +63,7 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 	public Data.LevelInfo GetLevelInfo()
 	{
 		UnityEngine.Debug.Log("level index : " + levelIdx );
-		return Data.DataContainer<Data.Root>.Data.packages[packageIdx].levels[levelIdx];
+		return DataContainer<Data.Root>.Data.packages[packageIdx].levels[levelIdx];
 	}
 
 	public void DoDataExchange ()
@@ -189,7 +189,7 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 		ITile tile = BMPool.GetItem<ITile>(prefabName, board.transform);
 		tile.GetComponent<BoxCollider>().enabled = false;
 		// The cast (GAMEMODE)2 matches neither EDITOR nor GAME.
-		tile.SetData((GAMEMODE)2, (int)info.x, (int)info.y, (int)info.num, (DIRECTION)info.answer, (JUMPTYPE)info.jumpDir, (WARPTYPE)info.warpCol);
+		tile.SetData(0, info.x, info.y, info.num, info.answer, info.jumpDir, info.warpCol);
 
 		tile.name = string.Format("miniBlock");
 		tile.transform.localPosition = this.CalcPos( info.x, info.y, tile.transform.localPosition.z, level.cellSizex, level.cellSizey);

@@ -69,8 +69,8 @@ public class PackageWidget : MonoBehaviour, IHandlerBase, IWidget
 
 		string lastmessage =
 		string.Format("{0}/{1}",
-			Data.DataContainer <Data.Root>.Data.packages[packIdx].package,
-			Data.DataContainer <Data.Root>.Data.packages[prevPackIdx].package);
+			DataContainer<Data.Root>.Data.packages[packIdx].package,
+			DataContainer<Data.Root>.Data.packages[prevPackIdx].package);
 
 		return lastmessage;
 	}

@@ -1,6 +1,6 @@
 using System;
 using PriveLio.Diagnostics;
-using PriveLio.Context;
+using static PriveLio.Context;
 using PriveLio;
 using UnityEngine;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Data;
 
-using DataBuilder;
+
 using UserStaticsBuilder;
 using UserStatics;
 using Holoville.HOTween;

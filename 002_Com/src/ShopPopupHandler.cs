@@ -110,7 +110,7 @@ public class ShopPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			Scene.Unlock ();
 			if( success ) {
 				Context.AdManager.Stop();
-				Wallet.Gain(  "adfree" , item.rewards[0].count );	
+				Wallet.Gain(  "adsfree" , item.rewards[0].count );	
 				Wallet.Save();
 				
 				if ( BannerAnchor.BannerActive ) {					

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using FLIPDIRECTION = Tile.FLIPDIRECTION;
 
-using TILETYPE      = Data.TILETYPE;
 
 public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 {

@@ -115,7 +115,7 @@ public class coinInfo : MonoBehaviour
 
     }
 
-    private void UpdateCoin()
+    public void UpdateCoin()
     {
 		coin = PriveLio.Wallet.GetItemCount( "coin" );
         currentCoin.text = string.Format("{0}", coin);

@@ -1,0 +1,320 @@
+using System;
+using Newtonsoft.Json;
+
+// The game data that DataBuilder reads and writes, and the player's progress on it. The public
+// fields are the data; each progress record lives apart from it, in PlayerPrefs, under the key of
+// its object, and is never written by DataBuilder or by the level editor's JSON.
+namespace Data {
+  /// <summary>
+  /// Reads and writes a progress record as JSON in PlayerPrefs. The PlayerPrefs key is the record's
+  /// class name, a colon and the object's key, so a level and a package with the same key do not
+  /// share one record. An object without a key gets a record that is kept in memory only.
+  /// </summary>
+  static class RecordStore {
+    public static T Load<T>(string key) where T : class, new() {
+      if (string.IsNullOrEmpty(key)) return new T();
+      string text = UnityEngine.PlayerPrefs.GetString(typeof(T).Name + ":" + key, string.Empty);
+      if (string.IsNullOrEmpty(text)) return new T();
+      // A damaged entry starts the record over instead of stopping the game.
+      try { return JsonConvert.DeserializeObject<T>(text) ?? new T(); } catch (JsonException) { return new T(); }
+    }
+
+    public static void Save<T>(string key, T record) where T : class {
+      if (string.IsNullOrEmpty(key)) return;
+      UnityEngine.PlayerPrefs.SetString(typeof(T).Name + ":" + key, JsonConvert.SerializeObject(record));
+      UnityEngine.PlayerPrefs.Save();
+    }
+  }
+
+  /// <summary>
+  /// The progress kept for the game as a whole.
+  /// </summary>
+  public class GameDataRecord {
+    public int currentPackageIndex;
+    public int currentLevelIndex;
+    public int freeCoinCount;
+    /// <summary>
+    /// True until the daily spin has been played once: DailySpinPopupHandler gives the fixed first
+    /// result while it is set, then clears and saves it.
+    /// </summary>
+    public bool isFirstSpin = true;
+  }
+
+  /// <summary>
+  /// The progress kept for one level.
+  /// </summary>
+  public class LevelRecord {
+    public bool IsClear;
+    /// <summary>
+    /// The level's point once it has been cleared; 0 means the first clear is still to come.
+    /// </summary>
+    public int RollingPoint;
+    public int CountRestart;
+    public int CountUseHint;
+  }
+
+  /// <summary>
+  /// The progress kept for one package.
+  /// </summary>
+  public class PackageRecord {
+    public bool IsOpened;
+  }
+
+  /// <summary>
+  /// The progress kept for one theme.
+  /// </summary>
+  public class ThemeRecord {
+    public bool IsClear;
+  }
+
+  public class GameData {
+    public string dataString;
+    public int dataInt;
+    public string key;
+
+    GameDataRecord loadedRecord;
+
+    public GameData() {
+    }
+
+    /// <summary>
+    /// Loaded from PlayerPrefs the first time it is asked for; changes are kept by SaveContext.
+    /// </summary>
+    [JsonIgnore]
+    public GameDataRecord record {
+      get {
+        if (loadedRecord == null) loadedRecord = RecordStore.Load<GameDataRecord>(key);
+        return loadedRecord;
+      }
+    }
+
+    public void SaveContext() {
+      RecordStore.Save(key, record);
+    }
+  }
+
+  public class LevelInfo {
+    public int id;
+    public int cellSizex;
+    public int cellSizey;
+    public int point;
+    /// <summary>
+    /// Row by row, cellSizex * cellSizey entries.
+    /// </summary>
+    public pieceInfo[] pieces;
+    public string key;
+    public string author;
+
+    LevelRecord loadedRecord;
+
+    public LevelInfo() {
+    }
+
+    [JsonIgnore]
+    public LevelRecord record {
+      get {
+        if (loadedRecord == null) loadedRecord = RecordStore.Load<LevelRecord>(key);
+        return loadedRecord;
+      }
+    }
+
+    public void SaveContext() {
+      RecordStore.Save(key, record);
+    }
+  }
+
+  public class Package {
+    public int id;
+    public string theme;
+    /// <summary>
+    /// The package's name; Solve.package is the package's index instead.
+    /// </summary>
+    public string package;
+    public string description;
+    public LevelInfo[] levels;
+    public bool isLive;
+    public string key;
+
+    PackageRecord loadedRecord;
+
+    public Package() {
+    }
+
+    [JsonIgnore]
+    public PackageRecord record {
+      get {
+        if (loadedRecord == null) loadedRecord = RecordStore.Load<PackageRecord>(key);
+        return loadedRecord;
+      }
+    }
+
+    public void SaveContext() {
+      RecordStore.Save(key, record);
+    }
+
+    /// <summary>
+    /// True when the package has levels and every one of them is cleared; a package without
+    /// levels is never cleared, so it opens no later package.
+    /// </summary>
+    [JsonIgnore]
+    public bool Cleared {
+      get {
+        if (levels == null || levels.Length == 0) return false;
+        foreach (LevelInfo level in levels) {
+          if (level == null || !level.record.IsClear) return false;
+        }
+        return true;
+      }
+    }
+
+    /// <summary>
+    /// Levels open one after another: the first level is always open, a cleared level stays open,
+    /// and any other level opens once the level before it is cleared. A level that is not in this
+    /// package is not open.
+    /// </summary>
+    public bool IsOpenedLevel(LevelInfo level) {
+      int index = levels == null || level == null ? -1 : Array.IndexOf(levels, level);
+      if (index < 0) return false;
+      if (index == 0 || level.record.IsClear) return true;
+      LevelInfo previous = levels[index - 1];
+      return previous != null && previous.record.IsClear;
+    }
+  }
+
+  public class pieceInfo {
+    public int x;
+    public int y;
+    public int type;
+    public int jumpDir;
+    public int warpCol;
+    public int num;
+    public int answer;
+    public string key;
+
+    public pieceInfo() {
+    }
+  }
+
+  public class Root {
+    public GameData gameData;
+    public Package[] packages;
+    public Theme[] themes;
+    public Tutorial[] tutorial;
+    /// <summary>
+    /// One per level, in the order of the packages' levels laid end to end.
+    /// </summary>
+    public Solve[] solves;
+    public Package[] christmasPackages;
+    public Solve[] christmasSolve;
+
+    public Root() {
+    }
+
+    /// <summary>
+    /// The rolling points saved for the levels of every package; the christmas packages are not
+    /// counted.
+    /// </summary>
+    [JsonIgnore]
+    public int TotalRollingPoint {
+      get {
+        int total = 0;
+        if (packages == null) return total;
+        foreach (Package pack in packages) {
+          if (pack == null || pack.levels == null) continue;
+          foreach (LevelInfo level in pack.levels) {
+            if (level != null) total += level.record.RollingPoint;
+          }
+        }
+        return total;
+      }
+    }
+
+    /// <summary>
+    /// The number of cleared levels over every package; the christmas packages are not counted.
+    /// </summary>
+    [JsonIgnore]
+    public int TotalClearedLevelCount {
+      get {
+        int count = 0;
+        if (packages == null) return count;
+        foreach (Package pack in packages) {
+          if (pack == null || pack.levels == null) continue;
+          foreach (LevelInfo level in pack.levels) {
+            if (level != null && level.record.IsClear) count++;
+          }
+        }
+        return count;
+      }
+    }
+
+    public int PackageLength() {
+      return packages == null ? 0 : packages.Length;
+    }
+  }
+
+  public class Solve {
+    public int id;
+    /// <summary>
+    /// The index of the package, where Package.package is its name.
+    /// </summary>
+    public int package;
+    public int level;
+    /// <summary>
+    /// The cells of the path, in the order the ball passes them.
+    /// </summary>
+    public solveInfo[] solves;
+    public string key;
+
+    public Solve() {
+    }
+  }
+
+  public class solveInfo {
+    public int id;
+    public int x;
+    public int y;
+    public string key;
+
+    public solveInfo() {
+    }
+  }
+
+  public class Theme {
+    public int id;
+    public string name;
+    public string ball;
+    public string key;
+
+    ThemeRecord loadedRecord;
+
+    public Theme() {
+    }
+
+    [JsonIgnore]
+    public ThemeRecord record {
+      get {
+        if (loadedRecord == null) loadedRecord = RecordStore.Load<ThemeRecord>(key);
+        return loadedRecord;
+      }
+    }
+
+    public void SaveContext() {
+      RecordStore.Save(key, record);
+    }
+  }
+
+  public class Tutorial {
+    public int id;
+    public int cellSizex;
+    public int cellSizey;
+    /// <summary>
+    /// Stored where a level keeps its point.
+    /// </summary>
+    public int max;
+    public pieceInfo[] pieces;
+    public string key;
+
+    public Tutorial() {
+    }
+  }
+}
