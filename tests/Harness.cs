@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,15 +27,10 @@ public class Harness
 		Boot();
 	}
 
-	static string Root
-	{
-		get
-		{
-			var dir = new DirectoryInfo(AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return dir.FullName;
-		}
-	}
+	/// <summary>The project's folder, found from this file's place in it.</summary>
+	static string Root { get { return Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())); } }
+
+	static string SourceFile([CallerFilePath] string file = "") { return file; }
 
 	static void Copy(string from, string to)
 	{
