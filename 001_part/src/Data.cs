@@ -6,20 +6,27 @@ using Newtonsoft.Json;
 // its object, and is never written by DataBuilder or by the level editor's JSON.
 namespace Data {
   /// <summary>
-  /// Reads and writes a progress record as JSON in PlayerPrefs. The PlayerPrefs key is the record's
-  /// class name, a colon and the object's key, so a level and a package with the same key do not
-  /// share one record. An object without a key gets a record that is kept in memory only.
+  /// An object with a progress record: the record is read from PlayerPrefs, as JSON under the
+  /// record's class name, a colon and the object's key, the first time it is asked for, and written
+  /// back by SaveContext. An object without a key keeps its record in memory only.
   /// </summary>
-  static class RecordStore {
-    public static T Load<T>(string key) where T : class, new() {
-      if (string.IsNullOrEmpty(key)) return new T();
-      string text = UnityEngine.PlayerPrefs.GetString(typeof(T).Name + ":" + key, string.Empty);
-      if (string.IsNullOrEmpty(text)) return new T();
-      // A damaged entry starts the record over instead of stopping the game.
-      try { return JsonConvert.DeserializeObject<T>(text) ?? new T(); } catch (JsonException) { return new T(); }
+  public abstract class Progress<T> where T : class, new() {
+    public string key;
+
+    T loadedRecord;
+
+    [JsonIgnore]
+    public T record {
+      get {
+        if (loadedRecord == null) {
+          string text = string.IsNullOrEmpty(key) ? "" : UnityEngine.PlayerPrefs.GetString(typeof(T).Name + ":" + key, "");
+          loadedRecord = text == "" ? new T() : JsonConvert.DeserializeObject<T>(text);
+        }
+        return loadedRecord;
+      }
     }
 
-    public static void Save<T>(string key, T record) where T : class {
+    public void SaveContext() {
       if (string.IsNullOrEmpty(key)) return;
       UnityEngine.PlayerPrefs.SetString(typeof(T).Name + ":" + key, JsonConvert.SerializeObject(record));
       UnityEngine.PlayerPrefs.Save();
@@ -67,63 +74,30 @@ namespace Data {
     public bool IsClear;
   }
 
-  public class GameData {
+  public class GameData : Progress<GameDataRecord> {
     public string dataString;
     public int dataInt;
-    public string key;
-
-    GameDataRecord loadedRecord;
 
     public GameData() {
     }
-
-    /// <summary>
-    /// Loaded from PlayerPrefs the first time it is asked for; changes are kept by SaveContext.
-    /// </summary>
-    [JsonIgnore]
-    public GameDataRecord record {
-      get {
-        if (loadedRecord == null) loadedRecord = RecordStore.Load<GameDataRecord>(key);
-        return loadedRecord;
-      }
-    }
-
-    public void SaveContext() {
-      RecordStore.Save(key, record);
-    }
   }
 
-  public class LevelInfo {
+  public class LevelInfo : Progress<LevelRecord> {
     public int id;
     public int cellSizex;
     public int cellSizey;
     public int point;
     /// <summary>
-    /// Row by row, cellSizex * cellSizey entries.
+    /// cellSizex * cellSizey entries, column by column (x = i / cellSizey, y = i % cellSizey).
     /// </summary>
     public pieceInfo[] pieces;
-    public string key;
     public string author;
-
-    LevelRecord loadedRecord;
 
     public LevelInfo() {
     }
-
-    [JsonIgnore]
-    public LevelRecord record {
-      get {
-        if (loadedRecord == null) loadedRecord = RecordStore.Load<LevelRecord>(key);
-        return loadedRecord;
-      }
-    }
-
-    public void SaveContext() {
-      RecordStore.Save(key, record);
-    }
   }
 
-  public class Package {
+  public class Package : Progress<PackageRecord> {
     public int id;
     public string theme;
     /// <summary>
@@ -133,23 +107,8 @@ namespace Data {
     public string description;
     public LevelInfo[] levels;
     public bool isLive;
-    public string key;
-
-    PackageRecord loadedRecord;
 
     public Package() {
-    }
-
-    [JsonIgnore]
-    public PackageRecord record {
-      get {
-        if (loadedRecord == null) loadedRecord = RecordStore.Load<PackageRecord>(key);
-        return loadedRecord;
-      }
-    }
-
-    public void SaveContext() {
-      RecordStore.Save(key, record);
     }
 
     /// <summary>
@@ -279,27 +238,12 @@ namespace Data {
     }
   }
 
-  public class Theme {
+  public class Theme : Progress<ThemeRecord> {
     public int id;
     public string name;
     public string ball;
-    public string key;
-
-    ThemeRecord loadedRecord;
 
     public Theme() {
-    }
-
-    [JsonIgnore]
-    public ThemeRecord record {
-      get {
-        if (loadedRecord == null) loadedRecord = RecordStore.Load<ThemeRecord>(key);
-        return loadedRecord;
-      }
-    }
-
-    public void SaveContext() {
-      RecordStore.Save(key, record);
     }
   }
 
