@@ -4,10 +4,11 @@ using System.IO;
 /// <summary>
 /// Holds the game data of type T, read through DataBuilder from Assets/Resources/Data{postfix}.bytes.
 /// The postfix picks the data set (Director sets "B"); each data set is read once and then kept.
+/// B, the one data set shipped, is also the start value, for a scene opened directly (the level editor).
 /// </summary>
 public static class DataContainer<T>
 {
-	static string postfix = string.Empty;
+	static string postfix = "B";
 	static readonly Dictionary<string, T> loaded = new Dictionary<string, T>();
 
 	public static void SetPostfix(string value)

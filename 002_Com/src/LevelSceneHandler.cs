@@ -33,7 +33,6 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	public void OnEnterScene(object param)
 	{
 		Debugger.Assert(this.scrollableArea != null);
-		Debugger.Assert(param != null);
 		Debugger.Assert(this.title != null);
 
 		if ((BMSoundHelper.EnableBGM == true) && (BMSoundHelper.IsPlaying("bgm_intro") == false))

@@ -1,5 +1,6 @@
 // Stands in for the maker's framework: BMPool, its object pool keyed by prefab name. Each prefab is one
-// asset made from the view list ("pool:NAME") or from the type NAME, and cloned as the engine would.
+// asset made from the view list ("pool:NAME") or from the type NAME, and cloned as the engine would; an item
+// bears its prefab's name (the widgets' clicks test it).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,6 +52,7 @@ public static class BMPool
 			GameObject asset = Asset(prefabName);
 			if (Addable(want) && asset.GetComponent(want) == null) asset.AddComponent(want);
 			item = (GameObject)Object.Instantiate(asset, Vector3.zero, Quaternion.identity);
+			item.name = prefabName;
 			names[item] = prefabName;
 		}
 		if (Addable(want) && item.GetComponent(want) == null) item.AddComponent(want);

@@ -160,7 +160,27 @@ public static class Scene
 		return new UnityEngine.SceneManagement.Scene { name = CurrentName };
 	}
 
-	public static Bounds GetBound(GameObject go) { return new Bounds(go.transform.position, go.transform.lossyScale); }
+	/// <summary>The world box that the object and its active children cover: sliced sprites (100 pixels to a unit, as
+	/// on the tk2d camera) and enabled colliders; an empty box at the object when they cover nothing.</summary>
+	public static Bounds GetBound(GameObject go)
+	{
+		float[] lo = null, hi = null;
+		foreach (GameObject g in go.Hierarchy().Where(o => o.activeInHierarchy))
+			foreach (Component c in g.components)
+			{
+				Vector3 s = g.transform.lossyScale, p = g.transform.position, e;
+				var sliced = c as tk2dSlicedSprite;
+				var box = c as Collider;
+				if (sliced != null) e = new Vector3(Math.Abs(sliced.dimensions.x * s.x), Math.Abs(sliced.dimensions.y * s.y), 0) / 200f;
+				else if (box != null && box.enabled) { p = box.bounds.center; e = box.bounds.extents; }
+				else continue;
+				float[] l = { p.x - e.x, p.y - e.y, p.z - e.z }, h = { p.x + e.x, p.y + e.y, p.z + e.z };
+				lo = lo == null ? l : lo.Zip(l, Math.Min).ToArray();
+				hi = hi == null ? h : hi.Zip(h, Math.Max).ToArray();
+			}
+		if (lo == null) return new Bounds(go.transform.position, Vector3.zero);
+		return new Bounds(new Vector3(lo[0] + hi[0], lo[1] + hi[1], lo[2] + hi[2]) / 2, new Vector3(hi[0] - lo[0], hi[1] - lo[1], hi[2] - lo[2]));
+	}
 
 	/// <summary>Host: the back key. Reaches OnEscape of the front popup's handler, else of the scene's.</summary>
 	public static void Escape()

@@ -94,7 +94,11 @@ public class AdManagerV3
 	public void SkipInterstitial(int seconds) { Engine.Print("ads: no interstitial for " + seconds + " s"); }
 	public void BannerReload() { Engine.Print("ads: banner reloaded"); }
 
-	public bool IsPossibleToShowVideo() { return VideosEnabled; }
+	public bool IsPossibleToShowVideo()
+	{
+		Engine.Print(VideosEnabled ? "ads: a video is ready" : "ads: no video ready");
+		return VideosEnabled;
+	}
 
 	public void ShowVideo(string zone, Action<bool> onResult)
 	{

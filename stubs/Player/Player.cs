@@ -19,13 +19,19 @@ public class Player
 		RuntimeHelpers.RunClassConstructor(typeof(Director).TypeHandle);
 		Engine.Out = output;
 		Engine.WorkingFolder = workingFolder;
+		// The engine runs in its project folder: paths relative to it start there.
+		Directory.SetCurrentDirectory(workingFolder);
 	}
 
 	public bool Quit { get { return NativeInterface.Quit; } }
 
+	/// <summary>Opens the engine scene; a framework scene (its handler an IGameScene) opened directly, as in
+	/// the engine's editor, is entered through Scene.</summary>
 	public void Start(string scene)
 	{
-		Engine.LoadScene(scene);
+		Type handler = Engine.FindType(scene + "Handler");
+		if (handler != null && typeof(IGameScene).IsAssignableFrom(handler)) Scene.ChangeTo(scene);
+		else Engine.LoadScene(scene);
 		Engine.Run(3f);
 	}
 
@@ -39,11 +45,14 @@ public class Player
 		{
 			case "show": Show(); return true;
 			case "click": Click(w[1], w.Length > 2 ? w[2] : null); break;
-			case "tap": Touch(new Vector3(num(1), num(2), 0), new Vector3(num(1), num(2), 0)); break;
+			case "tap":
+				if (w.Length > 3 && w[3] == "right") RightClick(new Vector3(num(1), num(2), 0));
+				else Touch(new Vector3(num(1), num(2), 0), new Vector3(num(1), num(2), 0));
+				break;
 			case "drag": Touch(new Vector3(num(1), num(2), 0), new Vector3(num(3), num(4), 0)); break;
 			case "escape": Scene.Escape(); break;
 			case "wait": Engine.Run(num(1)); return true;
-			case "popup": Scene.ShowPopup(w[1]); break;
+			case "popup": Scene.ShowPopup(w[1], w.Length > 2 ? w[2] : null); break;
 			default: Engine.Print("unknown command: " + w[0]); return false;
 		}
 		Engine.Run(SettleSeconds);
@@ -71,24 +80,43 @@ public class Player
 		foreach (var root in Engine.Roots)
 			foreach (var go in Engine.ActiveHierarchy(root))
 			{
-				var text = Engine.Existing<tk2dTextMesh>(go);
-				if (text != null && !string.IsNullOrEmpty(text.text)) Engine.Print("  text " + PathOf(go.transform) + " = " + text.text.Replace("\n", "\\n"));
+				var mesh = Engine.Existing<tk2dTextMesh>(go);
+				var ui = Engine.Existing<UnityEngine.UI.Text>(go);
+				string text = mesh != null ? mesh.text : ui != null ? ui.text : null;
+				if (!string.IsNullOrEmpty(text)) Engine.Print("  text " + PathOf(go.transform) + " = " + text.Replace("\n", "\\n"));
+				var sprite = Engine.Existing<tk2dSprite>(go);
+				if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) Engine.Print("  sprite " + PathOf(go.transform) + " = " + sprite.spriteName);
 				if (Engine.Existing<tk2dUIItem>(go) != null || Engine.Existing<ITile>(go) != null)
 					Engine.Print("  item " + PathOf(go.transform) + " at " + go.transform.position);
+				var hand = Engine.Existing<Hand>(go);
+				if (Engine.Existing<Ball>(go) != null || (hand != null && hand.finger.activeSelf))
+					Engine.Print("  " + (hand != null ? "hand " : "ball ") + PathOf(go.transform) + " at " + go.transform.position);
 			}
 	}
 
 	/// <summary>Clicks NAME on the front popup, else the scene. A button the scene would hold but that is not
-	/// written is made on the spot and sends METHOD to the nearest object that has it.</summary>
+	/// written is made on the spot and sends METHOD to the nearest object that has it; a hidden one, or one whose
+	/// collider is off, is not clicked.</summary>
 	void Click(string name, string method)
 	{
 		var front = Front;
 		var hit = Engine.ActiveHierarchy(front).FirstOrDefault(go => go.name == name);
 		var found = hit == null ? null : hit.transform;
+		if (found == null && Hidden(front.transform, name))
+		{
+			Engine.Print("click " + name + ": not shown");
+			return;
+		}
 		if (found == null)
 		{
 			found = new GameObject(name).transform;
 			found.SetParent(front.transform, false);
+		}
+		var box = Engine.Existing<Collider>(found.gameObject);
+		if (box != null && !box.enabled)
+		{
+			Engine.Print("click " + PathOf(found) + ": not clickable");
+			return;
 		}
 		var item = found.GetComponent<tk2dUIItem>();
 		if (item.sendMessageTarget == null || method != null)
@@ -103,6 +131,13 @@ public class Player
 		item.Click();
 	}
 
+	static bool Hidden(Transform t, string name)
+	{
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).name == name || Hidden(t.GetChild(i), name)) return true;
+		return false;
+	}
+
 	void Touch(Vector3 from, Vector3 to)
 	{
 		tk2dUIItem item = tk2dUIManager.Instance.RaycastForUIItem(from);
@@ -115,6 +150,13 @@ public class Player
 		}
 		InputManager.Up(to);
 		if (item != null && item == tk2dUIManager.Instance.RaycastForUIItem(to)) item.Click();
+	}
+
+	/// <summary>A right mouse button click at a world point: the engine's input only, no touch.</summary>
+	void RightClick(Vector3 p)
+	{
+		Input.mousePosition = p;
+		Input.MouseUp(1);
 	}
 
 	public static int Main(string[] args)

@@ -18,7 +18,7 @@ namespace UnityEngine
 		/// <summary>The one source of chance (UnityEngine.Random and the framework's); the setting
 		/// RANDOM_SEED makes a run repeatable.</summary>
 		public static System.Random Random = NewRandom();
-		/// <summary>Set to false to play as if the device had no network.</summary>
+		/// <summary>Set to false to play as if the device had no network; the setting NETWORK=off does so at reset.</summary>
 		public static bool NetworkReachable = true;
 		/// <summary>Raised by Reset, so that every stand-in drops the state of the last run.</summary>
 		public static event Action OnReset;
@@ -45,8 +45,8 @@ namespace UnityEngine
 		{
 			objects.Clear(); destroyQueue.Clear(); behaviours.Clear(); created.Clear();
 			awoken.Clear(); started.Clear(); coroutines.Clear();
-			batchDepth = 0; pendingScene = null; FrameCount = 0;
-			Time.time = 0; Random = NewRandom(); NetworkReachable = true;
+			batchDepth = 0; pendingScene = null; FrameCount = 0; Input.mouseUpFrame = -1;
+			Time.time = 0; Random = NewRandom(); NetworkReachable = Environment.GetEnvironmentVariable("NETWORK") != "off";
 			if (OnReset != null) OnReset();
 		}
 
@@ -276,14 +276,22 @@ namespace UnityEngine
 			if (coroutines.Contains(c)) Advance(c);
 		}
 
-		/// <summary>Runs the coroutine to its next wait; nested enumerators run in place.</summary>
+		/// <summary>Runs the coroutine to its next wait; nested enumerators run in place. An exception ends the
+		/// coroutine and is logged, as the engine does.</summary>
 		static void Advance(Coroutine c)
 		{
 			c.waitFor = null;
 			while (c.stack.Count > 0 && !c.done)
 			{
 				var top = c.stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e)
+				{
+					Print("error: " + e.GetType().Name + ": " + e.Message + " (in " + top.GetType().FullName + ")");
+					break;
+				}
+				if (!more)
 				{
 					c.stack.Pop();
 					continue;
@@ -351,9 +359,10 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 mousePosition { get; set; }
-		internal static int mouseUpFrame = -1;
-		public static void MouseUp() { mouseUpFrame = Engine.FrameCount + 1; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUpFrame == Engine.FrameCount; }
+		internal static int mouseUpFrame = -1, mouseUpButton;
+		/// <summary>Host: the button (0 left, 1 right) is released; the next frame sees it.</summary>
+		public static void MouseUp(int button = 0) { mouseUpFrame = Engine.FrameCount + 1; mouseUpButton = button; }
+		public static bool GetMouseButtonUp(int button) { return button == mouseUpButton && mouseUpFrame == Engine.FrameCount; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 	}
 
@@ -368,7 +377,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				foreach (var c in go.components.OfType<Collider>())
-					if (c.enabled && c.bounds.Contains(ray.origin) && (best == null || c.transform.position.z < best.transform.position.z))
+					if (c.enabled && c.bounds.Contains(ray.origin) && (best == null || c.bounds.center.z < best.bounds.center.z))
 						best = c;
 			}
 			hitInfo.collider = best;

@@ -336,13 +336,13 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public Vector3 size = Vector3.one;
+		public Vector3 size = Vector3.one, center;
 		public Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), size.z));
+				return new Bounds(transform.position + new Vector3(center.x * s.x, center.y * s.y, center.z * s.z), new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), size.z));
 			}
 		}
 	}

@@ -2,7 +2,10 @@
 // objects or components get blank objects, shaped by the view list Assets/Resources/views.json.
 // A spec there is "Comp1,Comp2" (the components an object holds; a leading @ marks a prefab asset that
 // is not in the scene), a number (an array of that many blanks), an array of specs, or
-// {"name": .., "text": .., "of": spec}.
+// {"name": .., "text": .., "of": spec, "size": [x, y, z], "center": [x, y, z]} (size and center: its collider's box),
+// with "set": {FIELD: value} (its components' fields), "active": false (made inactive), "children": [spec, ..]
+// (objects made under it) and, for a field, "in": FIELD (made under the object of the same component's
+// field FIELD), "send": METHOD (its UI item's click sends METHOD to the nearest of it and its parents that has it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,34 +72,46 @@ namespace UnityEngine
 		internal static void Fill(Component c)
 		{
 			if (IsStub(c.GetType())) return;
-			foreach (var f in Fields(c.GetType()))
-			{
-				if (IsStub(f.DeclaringType) || !Serialized(f) || !HoldsObjects(f.FieldType) || f.GetValue(c) != null) continue;
-				JToken spec = Views[c.GetType().Name + "." + f.Name] ?? Views[f.DeclaringType.Name + "." + f.Name];
-				if (f.FieldType.IsArray)
-				{
-					Type et = f.FieldType.GetElementType();
-					var specs = spec == null ? new JToken[0] : spec.Type == JTokenType.Array ? spec.ToArray() : Enumerable.Repeat<JToken>(null, (int)spec).ToArray();
-					var arr = Array.CreateInstance(et, specs.Length);
-					for (int i = 0; i < specs.Length; i++) arr.SetValue(Make(et, f.Name + i, specs[i], c.gameObject, false), i);
-					f.SetValue(c, arr);
-				}
-				else f.SetValue(c, Make(f.FieldType, f.Name, spec, c.gameObject, true));
-			}
+			foreach (var f in Fields(c.GetType())) Fill(c, f);
 		}
 
-		static object Make(Type type, string name, JToken spec, GameObject owner, bool share)
+		static void Fill(Component c, FieldInfo f)
+		{
+			if (IsStub(f.DeclaringType) || !Serialized(f) || !HoldsObjects(f.FieldType) || f.GetValue(c) != null) return;
+			JToken spec = Views[c.GetType().Name + "." + f.Name] ?? Views[f.DeclaringType.Name + "." + f.Name];
+			Transform parent = c.transform;
+			if (spec != null && spec.Type == JTokenType.Object && spec["in"] != null)
+			{
+				FieldInfo holder = Fields(c.GetType()).First(h => h.Name == (string)spec["in"]);
+				Fill(c, holder);
+				object p = holder.GetValue(c);
+				parent = p is GameObject ? ((GameObject)p).transform : ((Component)p).transform;
+			}
+			if (f.FieldType.IsArray)
+			{
+				Type et = f.FieldType.GetElementType();
+				var specs = spec == null ? new JToken[0] : spec.Type == JTokenType.Array ? spec.ToArray() : Enumerable.Repeat<JToken>(null, (int)spec).ToArray();
+				var arr = Array.CreateInstance(et, specs.Length);
+				for (int i = 0; i < specs.Length; i++) arr.SetValue(Make(et, f.Name + i, specs[i], parent, false), i);
+				f.SetValue(c, arr);
+			}
+			else f.SetValue(c, Make(f.FieldType, f.Name, spec, parent, true));
+		}
+
+		static object Make(Type type, string name, JToken spec, Transform parent, bool share)
 		{
 			if (spec == null && share && type != typeof(GameObject) && !IsStub(type))
 			{
-				Transform root = owner.transform;
+				Transform root = parent;
 				while (root.parent != null) root = root.parent;
 				var found = root.gameObject.FindComponent(type, false);
 				if (found != null) return found;
 			}
-			var go = MakeObject(name, spec ?? (type == typeof(GameObject) ? null : type.FullName), owner.transform);
+			var go = MakeObject(name, spec ?? (type == typeof(GameObject) ? null : type.FullName), parent);
 			return type == typeof(GameObject) ? (object)go : go.GetComponent(type) ?? go.AddComponent(type);
 		}
+
+		static Vector3 Vec(JToken t) { return new Vector3((float)t[0], (float)t[1], (float)t[2]); }
 
 		/// <summary>Makes an object from a spec of the view list, under parent (prefab assets have none).</summary>
 		public static GameObject MakeObject(string name, JToken spec, Transform parent)
@@ -121,6 +136,31 @@ namespace UnityEngine
 						var p = c.GetType().GetProperty("text");
 						if (p != null && p.CanWrite) p.SetValue(c, (string)spec["text"]);
 					}
+				if (spec != null && spec.Type == JTokenType.Object && spec["set"] != null)
+					foreach (var v in ((JObject)spec["set"]).Properties())
+						foreach (var c in go.components)
+						{
+							var fi = c.GetType().GetField(v.Name);
+							if (fi != null) fi.SetValue(c, v.Value.ToObject(fi.FieldType));
+						}
+				if (spec != null && spec.Type == JTokenType.Object && spec["active"] != null) go.SetActive((bool)spec["active"]);
+				if (spec != null && spec.Type == JTokenType.Object && spec["children"] != null)
+					foreach (var child in spec["children"]) MakeObject(null, child, go.transform);
+				if (spec != null && spec.Type == JTokenType.Object && spec["size"] != null)
+					foreach (var c in go.components.OfType<Collider>())
+					{
+						c.size = Vec(spec["size"]);
+						if (spec["center"] != null) c.center = Vec(spec["center"]);
+					}
+				if (spec != null && spec.Type == JTokenType.Object && spec["send"] != null)
+				{
+					string method = (string)spec["send"];
+					Transform target = go.transform;
+					while (target.parent != null && !Engine.HasMethod(target.gameObject, method)) target = target.parent;
+					var item = go.GetComponent<tk2dUIItem>();
+					item.sendMessageTarget = target.gameObject;
+					item.SendMessageOnClickMethodName = method;
+				}
 			}
 			return go;
 		}
