@@ -51,6 +51,10 @@ public class EditorTests
 		Assert.Equal(JsonConvert.SerializeObject(root.packages), JsonConvert.SerializeObject(JsonConvert.DeserializeObject<Data.Package[]>(File.ReadAllText(Path.Combine(folder, "Package.txt")))));
 		Assert.Equal(JsonConvert.SerializeObject(root.solves), JsonConvert.SerializeObject(JsonConvert.DeserializeObject<Data.Solve[]>(File.ReadAllText(Path.Combine(folder, "Solve.txt")))));
 		Assert.Equal(root.packages.Sum(p => p.levels.Length), root.solves.Length);
+		// Level 1-1 cleared (tap control), then a new run of the program.
+		h.Run("click playBtn", "wait 10", "click playBtn", "tap 0 3.67", "tap 0 0", "tap 0 -3.67", "tap 3.67 -3.67", "wait 8");
+		h.Restart();
+		Assert.Contains("text MainScene/rollingPoint = 4", h.Run("show"));
 	}
 
 	static string Steps(Data.Solve solve) { return string.Join(" ", solve.solves.Select(s => s.x + "," + s.y)); }

@@ -167,7 +167,9 @@ public class Player
 		while (!player.Quit && (line = Console.ReadLine()) != null)
 		{
 			Engine.Print("> " + line);
-			player.Execute(line);
+			// As in the engine, a fault in the game's code is logged and the game goes on.
+			try { player.Execute(line); }
+			catch (Exception e) { Engine.Print("error: " + e); }
 		}
 		player.Stop();
 		return 0;
