@@ -80,7 +80,7 @@ namespace UnityEngine
 			if (IsStub(f.DeclaringType) || !Serialized(f) || !HoldsObjects(f.FieldType) || f.GetValue(c) != null) return;
 			JToken spec = Views[c.GetType().Name + "." + f.Name] ?? Views[f.DeclaringType.Name + "." + f.Name];
 			Transform parent = c.transform;
-			if (spec != null && spec.Type == JTokenType.Object && spec["in"] != null)
+			if (spec is JObject && spec["in"] != null)
 			{
 				FieldInfo holder = Fields(c.GetType()).First(h => h.Name == (string)spec["in"]);
 				Fill(c, holder);
@@ -116,8 +116,9 @@ namespace UnityEngine
 		/// <summary>Makes an object from a spec of the view list, under parent (prefab assets have none).</summary>
 		public static GameObject MakeObject(string name, JToken spec, Transform parent)
 		{
-			string of = (spec == null ? null : spec.Type == JTokenType.Object ? (string)spec["of"] : (string)spec) ?? "";
-			if (spec != null && spec.Type == JTokenType.Object && spec["name"] != null) name = (string)spec["name"];
+			var o = spec as JObject ?? new JObject();
+			string of = (spec == null ? null : spec is JObject ? (string)o["of"] : (string)spec) ?? "";
+			if (o["name"] != null) name = (string)o["name"];
 			bool asset = of.StartsWith("@");
 			var go = new GameObject(name);
 			using (Engine.Batch())
@@ -130,31 +131,31 @@ namespace UnityEngine
 					if (t == null) throw new InvalidOperationException("views.json names an unknown component: " + typeName);
 					go.AddComponent(t);
 				}
-				if (spec != null && spec.Type == JTokenType.Object && spec["text"] != null)
+				if (o["text"] != null)
 					foreach (var c in go.components)
 					{
 						var p = c.GetType().GetProperty("text");
-						if (p != null && p.CanWrite) p.SetValue(c, (string)spec["text"]);
+						if (p != null && p.CanWrite) p.SetValue(c, (string)o["text"]);
 					}
-				if (spec != null && spec.Type == JTokenType.Object && spec["set"] != null)
-					foreach (var v in ((JObject)spec["set"]).Properties())
+				if (o["set"] != null)
+					foreach (var v in ((JObject)o["set"]).Properties())
 						foreach (var c in go.components)
 						{
 							var fi = c.GetType().GetField(v.Name);
 							if (fi != null) fi.SetValue(c, v.Value.ToObject(fi.FieldType));
 						}
-				if (spec != null && spec.Type == JTokenType.Object && spec["active"] != null) go.SetActive((bool)spec["active"]);
-				if (spec != null && spec.Type == JTokenType.Object && spec["children"] != null)
-					foreach (var child in spec["children"]) MakeObject(null, child, go.transform);
-				if (spec != null && spec.Type == JTokenType.Object && spec["size"] != null)
+				if (o["active"] != null) go.SetActive((bool)o["active"]);
+				if (o["children"] != null)
+					foreach (var child in o["children"]) MakeObject(null, child, go.transform);
+				if (o["size"] != null)
 					foreach (var c in go.components.OfType<Collider>())
 					{
-						c.size = Vec(spec["size"]);
-						if (spec["center"] != null) c.center = Vec(spec["center"]);
+						c.size = Vec(o["size"]);
+						if (o["center"] != null) c.center = Vec(o["center"]);
 					}
-				if (spec != null && spec.Type == JTokenType.Object && spec["send"] != null)
+				if (o["send"] != null)
 				{
-					string method = (string)spec["send"];
+					string method = (string)o["send"];
 					Transform target = go.transform;
 					while (target.parent != null && !Engine.HasMethod(target.gameObject, method)) target = target.parent;
 					var item = go.GetComponent<tk2dUIItem>();
