@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 5 to 11: playing a level (tap and slide control, special tiles, undo, restart, hint), the
-/// clear popup, the pause popup and the tutorials. Taps are the solves of /work/datagen/SOLVES.md.</summary>
+/// clear popup, the pause popup and the tutorials. Taps follow the levels' solves (Assets/Data/text/B/Solve.txt) at the tiles' world positions.</summary>
 public class PlayTests
 {
 	static string[] Taps(string cells, params string[] then)
