@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 
 // The game data that DataBuilder reads and writes, and the player's progress on it. The public
@@ -170,40 +172,23 @@ namespace Data {
     }
 
     /// <summary>
-    /// The rolling points saved for the levels of every package; the christmas packages are not
-    /// counted.
+    /// The levels of every package; the christmas packages are not counted.
     /// </summary>
-    [JsonIgnore]
-    public int TotalRollingPoint {
-      get {
-        int total = 0;
-        if (packages == null) return total;
-        foreach (Package pack in packages) {
-          if (pack == null || pack.levels == null) continue;
-          foreach (LevelInfo level in pack.levels) {
-            if (level != null) total += level.record.RollingPoint;
-          }
-        }
-        return total;
-      }
+    IEnumerable<LevelInfo> Levels() {
+      return (packages ?? new Package[0]).SelectMany(pack => pack.levels ?? new LevelInfo[0]);
     }
 
     /// <summary>
-    /// The number of cleared levels over every package; the christmas packages are not counted.
+    /// The rolling points saved for the levels.
     /// </summary>
     [JsonIgnore]
+    public int TotalRollingPoint {
+      get { return Levels().Sum(level => level.record.RollingPoint); }
+    }
+
+    [JsonIgnore]
     public int TotalClearedLevelCount {
-      get {
-        int count = 0;
-        if (packages == null) return count;
-        foreach (Package pack in packages) {
-          if (pack == null || pack.levels == null) continue;
-          foreach (LevelInfo level in pack.levels) {
-            if (level != null && level.record.IsClear) count++;
-          }
-        }
-        return count;
-      }
+      get { return Levels().Count(level => level.record.IsClear); }
     }
 
     public int PackageLength() {
