@@ -119,14 +119,7 @@ public class Player
 			return;
 		}
 		var item = found.GetComponent<tk2dUIItem>();
-		if (item.sendMessageTarget == null || method != null)
-		{
-			method = method ?? "OnClick";
-			Transform target = found;
-			while (target.parent != null && !Engine.HasMethod(target.gameObject, method)) target = target.parent;
-			item.sendMessageTarget = target.gameObject;
-			item.SendMessageOnClickMethodName = method;
-		}
+		if (item.sendMessageTarget == null || method != null) Placeholders.SendClick(found.gameObject, method ?? "OnClick");
 		Engine.Print("click " + PathOf(found));
 		item.Click();
 	}

@@ -153,17 +153,19 @@ namespace UnityEngine
 						c.size = Vec(o["size"]);
 						if (o["center"] != null) c.center = Vec(o["center"]);
 					}
-				if (o["send"] != null)
-				{
-					string method = (string)o["send"];
-					Transform target = go.transform;
-					while (target.parent != null && !Engine.HasMethod(target.gameObject, method)) target = target.parent;
-					var item = go.GetComponent<tk2dUIItem>();
-					item.sendMessageTarget = target.gameObject;
-					item.SendMessageOnClickMethodName = method;
-				}
+				if (o["send"] != null) SendClick(go, (string)o["send"]);
 			}
 			return go;
+		}
+
+		/// <summary>The object's UI item sends its click's METHOD to the nearest of it and its parents that has it.</summary>
+		public static void SendClick(GameObject go, string method)
+		{
+			Transform target = go.transform;
+			while (target.parent != null && !Engine.HasMethod(target.gameObject, method)) target = target.parent;
+			var item = go.GetComponent<tk2dUIItem>();
+			item.sendMessageTarget = target.gameObject;
+			item.SendMessageOnClickMethodName = method;
 		}
 	}
 }
