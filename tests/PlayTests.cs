@@ -60,7 +60,10 @@ public class PlayTests
 		var h = new Harness(seed: 14);
 		Assert.Equal("SLIDE", PlayerPrefs.GetString("CONTROL_AB_TEST"));
 		Assert.Contains("popup shown: TutorialSlidePopup", h.Run("click playBtn"));
-		h.Run("wait 8", "click playBtn");
+		string secondPass = h.Run("wait 10.5", "show");
+		Assert.Contains("hand TutorialSlidePopup/middle/Hand2 at (-1.37, 2.7,", secondPass);
+		Assert.DoesNotContain("Coroutine couldn't be started", secondPass);
+		h.Run("click playBtn");
 		Assert.Contains("theBall at (0, 3.67,", h.Run("drag -3.67 3.67 -2.67 3.67", "show"));
 		Assert.Contains("Game Clear !!", h.Run("drag 0 3.67 0 2.67", "drag 0 0 0 -1", "drag 0 -3.67 1 -3.67", "wait 12"));
 		Assert.Contains("popup shown: ClearPopup", h.Output.ToString());

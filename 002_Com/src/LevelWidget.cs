@@ -188,7 +188,6 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 
 		ITile tile = BMPool.GetItem<ITile>(prefabName, board.transform);
 		tile.GetComponent<BoxCollider>().enabled = false;
-		// The cast (GAMEMODE)2 matches neither EDITOR nor GAME.
 		tile.SetData(0, info.x, info.y, info.num, info.answer, info.jumpDir, info.warpCol);
 
 		tile.name = string.Format("miniBlock");

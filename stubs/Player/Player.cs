@@ -82,16 +82,23 @@ public class Player
 			{
 				var mesh = Engine.Existing<tk2dTextMesh>(go);
 				var ui = Engine.Existing<UnityEngine.UI.Text>(go);
-				string text = mesh != null ? mesh.text : ui != null ? ui.text : null;
+				string text = mesh != null ? (mesh.color.a > 0 ? mesh.text : null) : ui != null ? ui.text : null;
 				if (!string.IsNullOrEmpty(text)) Engine.Print("  text " + PathOf(go.transform) + " = " + text.Replace("\n", "\\n"));
 				var sprite = Engine.Existing<tk2dSprite>(go);
-				if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) Engine.Print("  sprite " + PathOf(go.transform) + " = " + sprite.spriteName);
+				if (sprite != null && sprite.color.a > 0 && !string.IsNullOrEmpty(sprite.spriteName)) Engine.Print("  sprite " + PathOf(go.transform) + " = " + sprite.spriteName);
 				if (Engine.Existing<tk2dUIItem>(go) != null || Engine.Existing<ITile>(go) != null)
 					Engine.Print("  item " + PathOf(go.transform) + " at " + go.transform.position);
 				var hand = Engine.Existing<Hand>(go);
-				if (Engine.Existing<Ball>(go) != null || (hand != null && hand.finger.activeSelf))
+				if (Engine.Existing<Ball>(go) != null || (hand != null && Seen(hand.finger)))
 					Engine.Print("  " + (hand != null ? "hand " : "ball ") + PathOf(go.transform) + " at " + go.transform.position);
 			}
+	}
+
+	/// <summary>Whether the object is active and its sprite not faded out.</summary>
+	static bool Seen(GameObject go)
+	{
+		var sprite = Engine.Existing<tk2dSprite>(go);
+		return go.activeSelf && (sprite == null || sprite.color.a > 0);
 	}
 
 	/// <summary>Clicks NAME on the front popup, else the scene. A button the scene would hold but that is not
