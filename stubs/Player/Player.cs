@@ -89,16 +89,9 @@ public class Player
 				if (Engine.Existing<tk2dUIItem>(go) != null || Engine.Existing<ITile>(go) != null)
 					Engine.Print("  item " + PathOf(go.transform) + " at " + go.transform.position);
 				var hand = Engine.Existing<Hand>(go);
-				if (Engine.Existing<Ball>(go) != null || (hand != null && Seen(hand.finger)))
+				if (Engine.Existing<Ball>(go) != null || (hand != null && hand.finger.activeSelf && Engine.Existing<tk2dSprite>(hand.finger).color.a > 0))
 					Engine.Print("  " + (hand != null ? "hand " : "ball ") + PathOf(go.transform) + " at " + go.transform.position);
 			}
-	}
-
-	/// <summary>Whether the object is active and its sprite not faded out.</summary>
-	static bool Seen(GameObject go)
-	{
-		var sprite = Engine.Existing<tk2dSprite>(go);
-		return go.activeSelf && (sprite == null || sprite.color.a > 0);
 	}
 
 	/// <summary>Clicks NAME on the front popup, else the scene. A button the scene would hold but that is not
