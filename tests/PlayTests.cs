@@ -40,6 +40,8 @@ public class PlayTests
 		Assert.Contains("Game Clear !!", clear);
 		Assert.Contains("popup shown: ClearPopup", clear);
 		Assert.Contains("ClearPopup/txtPoint = 4", clear);
+		// the clear replay ends on the goal
+		Assert.Contains("theBall at (3.67, -3.67,", clear);
 		// 1-2: a dead end, then a finish with tiles left
 		h.Run("click nextBtn");
 		string stuck = h.Run(Taps("0,3.67 0,0 3.67,0 3.67,3.67", "wait 3", "show"));
@@ -86,6 +88,17 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void JumpOntoIceSlidesOnAndASlideThatCannotGoOnLeavesTheBallOnTheIce()
+	{
+		// A 5 x 4 board made in the level editor: the start, a jump to the right, ice where it lands.
+		var h = new Harness("LevelEditorScene");
+		h.Run("click widthUpBtn", "click confirmBtn", "click start", "tap -4 3", "click jumpRight", "tap -2 3", "click ice", "tap 2 3", "click end", "tap 4 -3");
+		Assert.Contains("theBall at (4, 3,", h.Run("click modeBtn ChangeMode", "tap -2 3", "show"));
+		// the tile past the ice emptied: nothing to slide to
+		Assert.Contains("theBall at (2, 3,", h.Run("click modeBtn ChangeMode", "tap 4 3 right", "click modeBtn ChangeMode", "tap -2 3", "show"));
+	}
+
+	[Fact]
 	public void UndoRestartAndHint()
 	{
 		var h = At(1, 0);
@@ -102,7 +115,13 @@ public class PlayTests
 		Assert.Contains("wallet: coin -25 = 75", hint);
 		Assert.Contains("theBall at (4.13, 2.75,", hint);
 		Assert.Contains("hand PlayScene/board/tileParent/Hand2", hint);
-		string shop = h.Run("tap 4.13 0", "click hintBtn", "tap 4.13 -2.75", "click hintBtn", "tap 1.38 -2.75", "click hintBtn", "tap 1.38 0", "click hintBtn");
+		// the hinted tap stops the hand's pulse
+		Transform hand = GameManager.BM.GetComponentInChildren<Hand>().transform;
+		h.Run("tap 4.13 0", "wait 1");
+		Vector3 stopped = hand.localScale;
+		h.Run("wait 0.5");
+		Assert.Equal(stopped, hand.localScale);
+		string shop = h.Run("click hintBtn", "tap 4.13 -2.75", "click hintBtn", "tap 1.38 -2.75", "click hintBtn", "tap 1.38 0", "click hintBtn");
 		Assert.Contains("wallet: coin -25 = 0", shop);
 		Assert.Contains("popup shown: ShopPopup", shop);
 	}

@@ -147,7 +147,7 @@ public class Ball : MonoBehaviour
         {
             jumpTime = 0f;
             StopDust();
-            StartCoroutine(AnimationWarp(targetPos));
+            StartCoroutine(AnimationWarp(targetPos, callBack));
         }
         // jump
         else if (GameManager.BM.PreTile.GetTileType == TILETYPE.JUMP)
@@ -411,8 +411,7 @@ public class Ball : MonoBehaviour
             }
         }
 
-        // Flushes the last run. The extra true argument to PlugVector3Path makes this final path
-        // differ from the earlier segments.
+        // Flushes the last run, along the same absolute points as the earlier segments.
         jumpTime = doWarpCount * 0.25f;
         if (_tmpPos.Count > 0)
         {
@@ -421,7 +420,7 @@ public class Ball : MonoBehaviour
             {
                 sq.Append(HOTween.To(myTransform, jumpTime,
                     new TweenParms().Prop("localPosition",
-                        new PlugVector3Path(_tmpPos.ToArray(), true, PathType.Curved), false).Ease(EaseType.Linear)));
+                        new PlugVector3Path(_tmpPos.ToArray(), false, PathType.Curved), false).Ease(EaseType.Linear)));
             }
         }
 
@@ -492,7 +491,7 @@ public class Ball : MonoBehaviour
         PlayDust();
     }
 
-    IEnumerator AnimationWarp(Vector3 targetPos)
+    IEnumerator AnimationWarp(Vector3 targetPos, TweenDelegate.TweenCallback callBack)
     {
         // Live-move version of the warp. Here isMoving is cleared only in the final OnComplete, so
         // input stays blocked for the whole spiral.
@@ -522,6 +521,7 @@ public class Ball : MonoBehaviour
             new SequenceParms()
             .OnComplete(delegate
             {
+                callBack();
                 isMoving = false;
                 PlayDust();
                 StopWarpOut();

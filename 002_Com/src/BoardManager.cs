@@ -721,6 +721,8 @@ public class BoardManager : MonoBehaviour
 			if (tile.GetTileType == TILETYPE.JUMP)
 			{
 				tempTile.SetLandingTile();
+				// An ice landing slides on in the jump's direction (DIR and JUMPTYPE share values).
+				dir = (DIR)tile.GetJumpType;
 			}
 			else if (tile.GetTileType == TILETYPE.WARP)
 			{
@@ -733,10 +735,15 @@ public class BoardManager : MonoBehaviour
 			if (tempTile.GetTileType != TILETYPE.NORMAL && tempTile.GetTileType != TILETYPE.END)
 			{
 				ITile temp = GetBlockerNext(tempTile);
-				// A second blocker with an invalid landing stops chaining here. That return also
-				// skips the StartMoveBall below.
-				if (!IsValidMove(temp.GetX, temp.GetY))
+				// A second blocker with no landing (an ice slide off the board, a lone warp) or an
+				// invalid one stops chaining here: the ball still moves to the first landing. A
+				// warp's move has already started above.
+				if (temp == null || !IsValidMove(temp.GetX, temp.GetY))
+				{
+					if (tile.GetTileType != TILETYPE.WARP)
+						StartMoveBall();
 					return;
+				}
 
 				ITile temp2 = GetTile(temp.GetX, temp.GetY);
 				temp2.SelectTile();			// tile click effect
@@ -987,8 +994,8 @@ public class BoardManager : MonoBehaviour
 		int x = _tile.GetX;
 		int y = _tile.GetY;
 		int count = 0;
-		// Ice depends on the dir field, which ClickTiles or CheckStuck set just before. A stale
-		// dir sends the slide the wrong way.
+		// Ice depends on the dir field, which ClickTiles, CheckStuck or a jump onto ice set just
+		// before.
 		if (_tile.GetTileType == TILETYPE.ICE)
 		{	
 			ITile tempTile = null;

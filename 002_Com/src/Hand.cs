@@ -234,13 +234,11 @@ public class Hand : MonoBehaviour {
 		}
 
 		transform.localScale = handSize;
-		Sequence seq = new Sequence();
 
-		// Loops until StopHint. A new 1.4 s cycle is appended every 0.3 s to the same sequence, so
-		// cycles queue up.
+		// Loops until StopHint: one 1.4 s cycle at a time, each in its own sequence.
 		while(true)
 		{
-			
+			Sequence seq = new Sequence();
 			TweenParms tp = new TweenParms().Prop( "localScale" , handSize * 1.2f);
 			seq.Append( HOTween.To( transform , 0.4f, tp));
 			
@@ -255,7 +253,7 @@ public class Hand : MonoBehaviour {
 
 			seq.Play();
 
-			yield return new WaitForSeconds(0.3f);
+			yield return new WaitForSeconds(1.4f);
 		}
 
 	}
@@ -272,8 +270,9 @@ public class Hand : MonoBehaviour {
 
 		while(true)
 		{
-			// Each cycle returns after about 0.5 s, so the full gap between slides is about 2 s.
-			yield return StartCoroutine(coSlidingHand(_dir));
+			// Each cycle returns after about 0.5 s, so the full gap between slides is about 2 s. It
+			// runs inside this coroutine, so StopHint stops it too.
+			yield return coSlidingHand(_dir);
 			yield return new WaitForSeconds(1.5f);	
 		}
 	}

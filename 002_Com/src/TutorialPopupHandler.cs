@@ -87,9 +87,10 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	
 	public void OnLeavePopup()
 	{
-		// The hand came from the pool in Init, so it goes back here; otherwise each showing would
-		// take another one.
+		// The hand and the path tiles came from the pool in Init and StartTutorial, so they go back
+		// here; otherwise each showing would take more.
 		BMPool.Abandon (goHand);
+		foreach (ITile pathTile in pathTiles) BMPool.Abandon (pathTile.gameObject);
 	}
 	
 	#endregion
@@ -98,8 +99,8 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	//-------------------------------------------------------------------------
 	
 	void Init (){
-		// This destroys every child under the board, including the path tiles taken from the pool
-		// on the previous showing.
+		// This destroys every child under the board, including the path tiles that the previous
+		// showing gave back to the pool.
 		if (tiles != null) {
 			for (int i = 0; i < board.transform.childCount; i++) {
 				Destroy(board.transform.GetChild(i).gameObject);
@@ -798,7 +799,7 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			if( path.Count > 1 )
 			{
 				seq.Append(Holoville.HOTween.HOTween.To(ball.transform,time,
-				                                        new Holoville.HOTween.TweenParms().Prop("localPosition", new Holoville.HOTween.Plugins.PlugVector3Path(path.ToArray(),true, Holoville.HOTween.PathType.Curved ),false)
+				                                        new Holoville.HOTween.TweenParms().Prop("localPosition", new Holoville.HOTween.Plugins.PlugVector3Path(path.ToArray(),false, Holoville.HOTween.PathType.Curved ),false)
 				                                        .Ease(Holoville.HOTween.EaseType.Linear)));
 			}
 		}

@@ -98,6 +98,8 @@ public class TutorialSlidePopupHandler  : MonoBehaviour, IHandlerBase, IPopupWnd
     public void OnLeavePopup() 
     {
 		BMPool.Abandon(goHand);
+		// The path tiles came from the pool too, so they go back with the hand.
+		foreach (ITile pathTile in pathTiles) BMPool.Abandon(pathTile.gameObject);
 	}
 
 	// 초기화
@@ -875,7 +877,7 @@ public class TutorialSlidePopupHandler  : MonoBehaviour, IHandlerBase, IPopupWnd
 			seq.Append(HOTween.To(ball.transform, 0, "localPosition", tileList[0]));
 			if(tileList.Count > 1)
 			{
-				seq.Append(HOTween.To( ball.transform, speedTime, new TweenParms().Prop("localPosition", new PlugVector3Path(tileList.ToArray(), true), false).Ease(EaseType.Linear)));	
+				seq.Append(HOTween.To( ball.transform, speedTime, new TweenParms().Prop("localPosition", new PlugVector3Path(tileList.ToArray(), false), false).Ease(EaseType.Linear)));	
 			}
 		}
 		seq.Play();

@@ -14,17 +14,18 @@ namespace Holoville.HOTween.Core
 
 namespace Holoville.HOTween.Plugins
 {
-	/// <summary>Moves a Vector3 along its points, starting from the property's value when the tween starts.</summary>
-	/// <summary>A path from the property's current value through the points. The game passes absolute
-	/// points with the flag set, and the path starts at the current value either way.</summary>
+	/// <summary>A path from the property's value when the tween starts through the points; relative points
+	/// are offsets from that value.</summary>
 	public class PlugVector3Path
 	{
 		internal readonly Vector3[] points;
+		internal readonly bool isRelative;
 		public PlugVector3Path(Vector3[] path, PathType pathType) : this(path, false, pathType) { }
 		public PlugVector3Path(Vector3[] path, bool isRelative) : this(path, isRelative, PathType.Curved) { }
 		public PlugVector3Path(Vector3[] path, bool isRelative, PathType pathType)
 		{
 			points = (Vector3[])path.Clone();
+			this.isRelative = isRelative;
 		}
 	}
 

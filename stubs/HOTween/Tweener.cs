@@ -114,7 +114,7 @@ namespace Holoville.HOTween
 				path[0] = from;
 				for (int i = 1; i < path.Length; i++)
 				{
-					path[i] = spec.relative ? from + plug.points[i - 1] : plug.points[i - 1];
+					path[i] = spec.relative || plug.isRelative ? from + plug.points[i - 1] : plug.points[i - 1];
 					along[i] = along[i - 1] + (path[i] - path[i - 1]).magnitude;
 				}
 			}
