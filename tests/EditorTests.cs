@@ -29,6 +29,9 @@ public class EditorTests
 		Assert.Contains("Edit Solve  : 9 - 1", h.Run("click editBtn EditLevelAndSave"));
 		Assert.Contains("levelInfoTxt = Package 9 - 2", h.Run("click levelRightBtn LevelMoveRight", "show"));
 		Assert.Contains("Delete : 1", h.Run("click deleteBtn DeleteLevel"));
+		Assert.Contains("Edit Solve  : 9 - 1", h.Run("click editBtn EditLevelAndSave"));
+		// pack 8's first level deleted, then a level added to it: the solves keep the levels' order
+		h.Run("click packLeftBtn PackMoveLeft", "click deleteBtn DeleteLevel", "click addLevelBtn AddLevel");
 		Assert.Contains("Road Packages : B :: 10 , Solves : 27", h.Run("click saveBtn CreatePackageFile", "click roadBtn RoadPack"));
 
 		string folder = Path.Combine(h.Folder, "Assets", "Data", "text", "B");
@@ -40,6 +43,8 @@ public class EditorTests
 		Assert.Equal(4, packs[8].levels[0].point);
 		Assert.Equal(path, Steps(solves.Single(s => s.package == 9 && s.level == 0)));
 		Assert.Equal(path, Steps(solves.Single(s => s.package == 8)));
+		Assert.Equal(new[] { 0, 1 }, solves.Where(s => s.package == 7).Select(s => s.level));
+		Assert.Equal(path, Steps(solves.Last(s => s.package == 7)));
 	}
 
 	[Fact]

@@ -301,9 +301,15 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		
 		this.solveList.RemoveAt(deleteIndex);
 		
+		// The pack's later solves move down one level with their levels, so they keep in step.
 		for (int i = 0; i < this.solveList.Count; ++i)
         {
             this.solveList[i].id = i;
+			if (this.solveList[i].package == currentPackIdx && this.solveList[i].level > currentLevelIdx)
+			{
+				--this.solveList[i].level;
+				this.solveList[i].key = string.Format("pack {0} - Level {1}", currentPackIdx + 1, this.solveList[i].level + 1);
+			}
         }
         
 		Debug.Log("Delete Solve Index : " + deleteIndex);
@@ -486,6 +492,12 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// Runs after the level is removed. GetSolveIndex counts only the levels before
 		// currentLevelIdx, so the removal does not shift the index.
 		DeleteSolve();
+		
+		// Deleting the pack's last level leaves the level before it current.
+		if (currentLevelIdx > 0 && currentLevelIdx == this.levelList.Count)
+		{
+			--currentLevelIdx;
+		}
 	}
 	
 	public void AddPackage()
