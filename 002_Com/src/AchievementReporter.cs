@@ -51,8 +51,10 @@ public static class AchievementReporter
 		string refelctedName = SocialPlatformBase.GetSocialKey(achievementName);
 		
 		Social.ReportProgress(refelctedName, 100d, success => { 
-			// Must match the "ACHIEVE_" key read in SyncAchievement, or this achievement is sent
-			// again on every sync.
+			// Saved only when the report went through, so a failed one is sent again on the next
+			// sync. Must match the "ACHIEVE_" key read in SyncAchievement.
+			if (!success)
+				return;
 			PlayerPrefs.SetInt("ACHIEVE_" + keyName, 1);
 			PlayerPrefs.Save();
 		});

@@ -23,6 +23,8 @@ public class Bouncing : MonoBehaviour {
 		{
 			// Vertical launch step per frame; defaults give sin(25°) ≈ 0.423.
 			v = speed * Mathf.Sin(degree*Mathf.PI/180);
+			// A bounce already running stops, so only one moves the object.
+			StopAllCoroutines();
 			StartCoroutine(coBouncing());
 		} else if (Input.GetKeyDown(KeyCode.S))
 		{

@@ -29,6 +29,7 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 
 		packageIdx = packIdx;
 		level = lv;
+		levelIdx = level.id;
 		title.text = string.Format("Level {0}", level.id + 1);
 		description.text = string.Format("{0}x{1}", level.cellSizey, level.cellSizex);
 
@@ -57,8 +58,7 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 	}
 
 	/// <summary>
-	/// levelIdx is never set in this class, so this returns the level at index 0 of the pack unless
-	/// it is set elsewhere.
+	/// The widget's level, looked up by its id, which is its position in the pack.
 	/// </summary>
 	public Data.LevelInfo GetLevelInfo()
 	{
@@ -104,8 +104,7 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 	{
 		StopAnimationButton();
 
-		// The Id "button" is shared by every widget that pulses, and it loops forever in Yoyo,
-		// swinging between 1.1 and 0.9 scale.
+		// It loops forever in Yoyo, swinging between 1.1 and 0.9 scale.
 		seq = new Sequence (new SequenceParms ().Id ("button").Loops ( -1, LoopType.Yoyo ));
 
 		TweenParms parms;
@@ -122,9 +121,8 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 	void StopAnimationButton()
 	{
 		if (seq != null) {
-			// Killing by Id stops every tween tagged "button", including those on other widgets,
-			// and the scale is reset to 1.
-			HOTween.Kill("button");
+			// Only this widget's pulse stops, and its scale is reset to 1.
+			seq.Kill();
 			unlockObj.transform.localScale = Vector3.one;
 			seq = null;
 		}

@@ -50,9 +50,10 @@ public static class PushAlarm
 
         string message = string.Empty;
         string spinTime = PlayerPrefs.GetString("SPIN_REWARD_TIME", "NONE");
-        // DateTime.Parse throws if SPIN_REWARD_TIME was never saved, because the "NONE" default is
-        // not a date.
-        DateTime notificationTime = DateTime.Parse (spinTime);
+        // Until a spin reward time is saved ("NONE") the spin is ready now, so nothing is scheduled.
+        DateTime notificationTime;
+        if (!DateTime.TryParse (spinTime, out notificationTime))
+            return;
         
         title = "⚡Spin to Win⚡";
         message = "Your 'Lucky Spin' is ready!";

@@ -114,11 +114,12 @@ public class TutorialInteractive : MonoBehaviour {
     }
 
     public void Deactivate( bool immediate ) {
-        // Does nothing when no phase has been entered.
+        // Does nothing when no phase has been entered; a phase that ProcessPhase already exited is
+        // not exited again.
         if ( current == null ) return;
         // 최대한 빠른 시간 내에 종료시킬 수 있도록 한다.
 
-        PhaseExit(current);
+        if ( current.masks != null ) PhaseExit(current);
         gameObject.SetActive(false);
     }
 
@@ -229,7 +230,7 @@ public class TutorialInteractive : MonoBehaviour {
 		hand.transform.position = new Vector3(pos.x+1.5f, pos.y-1.5f, pos.z);
 		hand.transform.SetLocalPositionZ(-3f);
 		hand.FadeIn(0.3f, 1f);
-		// Loops(-1) with Yoyo pulses the hand between scale 1.2 and 0.9 without end.
+		// Loops(-1) with Yoyo pulses the hand between scale 1.2 and 0.9 until PhaseExit.
 		Holoville.HOTween.Sequence handAni = new Holoville.HOTween.Sequence( new Holoville.HOTween.SequenceParms().Loops(-1,Holoville.HOTween.LoopType.Yoyo));
 		handAni.Append( HOTween.To( hand.transform, 0.7f, new TweenParms().Prop("localScale", Vector3.one*1.2f)));
 		handAni.Append( HOTween.To( hand.transform, 0.7f, new TweenParms().Prop("localScale", Vector3.one*0.9f)));
@@ -249,6 +250,8 @@ public class TutorialInteractive : MonoBehaviour {
 		}
 		p.masks = null;
 		p.focusObj = null;
+		// Ends the phase's endless hand pulse, so the next phase starts a single one.
+		HOTween.Kill(hand.transform);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public class coinInfo : MonoBehaviour
         Vector3 endPos = new Vector3();
         endPos = coinImg.transform.position;
         mvCoin.Move(startPos, endPos);
-        StartCoroutine(ArriveCoin(plus));
+        StartCoroutine(ArriveCoin(mvCoin, plus));
 
         yield return new WaitForSeconds(.1f);
     }
@@ -89,12 +89,13 @@ public class coinInfo : MonoBehaviour
         BMPool.Abandon(mvCoin.gameObject);
     }
 
-    IEnumerator ArriveCoin(int plus)
+    IEnumerator ArriveCoin(moveCoin arrived, int plus)
     {
         // The flight takes 0.2 s delay plus a 0.7 s tween, so the coin rests on the icon briefly
-        // before it goes back to the pool at 1.5 s.
+        // before it goes back to the pool at 1.5 s. Each arrival returns its own coin, even when
+        // another has flown since.
         yield return new WaitForSeconds(1.5f);
-        BMPool.Abandon(mvCoin.gameObject);
+        BMPool.Abandon(arrived.gameObject);
         
         seq = new Holoville.HOTween.Sequence();
 

@@ -195,7 +195,9 @@ public class editorTile : MonoBehaviour {
                 image.SetSprite("block_jump");
                 arrow.gameObject.SetActive(true);
                 // Horizontal jumps flip the arrow, and vertical jumps rotate it by plus or minus
-                // 90 degrees.
+                // 90 degrees, from an arrow without an earlier jump's flip or turn.
+                arrow.FlipX = false;
+                arrow.transform.rotation = Quaternion.identity;
                 if (jump == (int)JUMP.RIGHT)
                 {
                     this.jumpType = JUMP.RIGHT;
@@ -296,6 +298,8 @@ public class editorTile : MonoBehaviour {
             case (int)TILETYPE.JUMP:
                 image.SetSprite("block_jump");
                 arrow.gameObject.SetActive(true);
+                arrow.FlipX = false;
+                arrow.transform.rotation = Quaternion.identity;
                 if (jump == (int)JUMP.RIGHT)
                 {
                     this.jumpType = JUMP.RIGHT;

@@ -65,13 +65,10 @@ namespace AdColony
 	[Flags]
 	public enum PubServicesPushNotificationType : int
 	{
-		/// <summary>
-		/// Alert is 3, the same as Badge | Sound combined.
-		/// </summary>
 		None = 0,
 		Badge = 1,
 		Sound = 2,
-		Alert = 3,
+		Alert = 4,
 	}
 
 	/// <summary>
