@@ -22,10 +22,6 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 
 	void Awake()
 	{
-		// The base scale comes from this transform, while tweens drive parent, which defaults to
-		// this same transform.
-		originalScale = transform.localScale;
-		
 		if (!uiItem)
 		{
 			uiItem = gameObject.GetComponent<tk2dUIItem>();
@@ -35,6 +31,9 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 		{
 			parent =  gameObject.GetComponent<Transform>();
 		}
+		// The base scale is that of parent, which the tweens drive and which defaults to this
+		// same transform.
+		originalScale = parent.localScale;
 	}
 	
 	
@@ -49,7 +48,7 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 		// Disabling does not stop a running tween, so its OnComplete may never fire. The flag and
 		// scale are reset here for that case.
 		internalTweenInProgress = false;
-		transform.localScale = originalScale;
+		parent.localScale = originalScale;
 	}
 	
 	
@@ -69,7 +68,7 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 		// A zero or negative duration sets the scale at once and leaves the flag untouched.
 		if (tweenDuration <= 0)
 		{
-			transform.localScale = onDownScale;
+			parent.localScale = onDownScale;
 			return;
 		}
 		
@@ -88,9 +87,10 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 	
 	void OnButtonClick()
 	{
+		// At once, a click ends where the tweened one does: back at the original scale.
 		if (tweenDuration <= 0)
 		{
-			transform.localScale = onUpScale;
+			parent.localScale = originalScale;
 			return;
 		}
 		
@@ -110,7 +110,7 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 	{
 		if (tweenDuration <= 0)
 		{
-			transform.localScale = onUpScale;
+			parent.localScale = originalScale;
 			return;
 		}
 		
@@ -165,13 +165,13 @@ public class ButtonAnimation : tk2dUIBaseItemControl
 	
 	void OnButtonClickComplete()
 	{
+		internalTweenInProgress = false;
 		// With no method name set, no message is ever sent.
 		if (string.IsNullOrEmpty(SendMessageOnClickMethodName))
 		{
 			return;
 		}
 		
-		internalTweenInProgress = false;
 		StartCoroutine(coDelayMessage());
 	}
 	

@@ -92,6 +92,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		txtComplete.SetActive(false);
 		rollingPoint.SetActive(false);
 		effect.SetActive(false);
+		particle.SetActive(false);
 		light.transform.localScale = Vector3.zero;
 		starsBg.transform.localScale = Vector3.zero;
 		nextBtn.SetActive(false);
@@ -149,9 +150,8 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		var spr = txtRibbon.GetComponent<tk2dSprite>();
 		spr.color = new Color(1f, 1f, 1f, 0f);
 
-		// Range(0, 10) can return 0 through 9; index 9 has no case, so that roll keeps whatever
-		// sprite was set before and only fades it in.
-		int idx = UnityEngine.Random.Range(0, 10);
+		// Range(0, 9) returns 0 through 8, one for each of the nine messages.
+		int idx = UnityEngine.Random.Range(0, 9);
 
 		switch (idx)
 		{

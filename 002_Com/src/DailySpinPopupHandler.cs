@@ -48,6 +48,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     bool isGain = false;
     bool isShowAd = false;
     Tweener tweener;
+    IEnumerator coTimer;
     System.DateTime rewardTime = default(System.DateTime);
     int[] probabilities;
     int[] itemCounts;
@@ -497,7 +498,10 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         claimBtn.SetActive(false);
         againText.SetActive(true);
         watchBtn.SetActive(true);
-        StartCoroutine(coTimeStart());
+        // One countdown at a time: a later call replaces the running one.
+        if (coTimer != null) StopCoroutine(coTimer);
+        coTimer = coTimeStart();
+        StartCoroutine(coTimer);
     }
 
     void SetItem()
