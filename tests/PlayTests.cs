@@ -88,7 +88,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void JumpOntoIceSlidesOnAndASlideThatCannotGoOnLeavesTheBallOnTheIce()
+	public void JumpOntoIceSlidesOnOrStopsThereAndJumpsFacingEachOtherAreRefused()
 	{
 		// A 5 x 4 board made in the level editor: the start, a jump to the right, ice where it lands.
 		var h = new Harness("LevelEditorScene");
@@ -96,6 +96,8 @@ public class PlayTests
 		Assert.Contains("theBall at (4, 3,", h.Run("click modeBtn ChangeMode", "tap -2 3", "show"));
 		// the tile past the ice emptied: nothing to slide to
 		Assert.Contains("theBall at (2, 3,", h.Run("click modeBtn ChangeMode", "tap 4 3 right", "click modeBtn ChangeMode", "tap -2 3", "show"));
+		// a jump to the left where the first lands: each would send the ball back onto the other
+		Assert.Contains("theBall at (-4, 3,", h.Run("click modeBtn ChangeMode", "click jumpLeft", "tap 2 3", "click modeBtn ChangeMode", "tap -2 3", "show"));
 	}
 
 	[Fact]

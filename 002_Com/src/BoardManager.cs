@@ -1417,8 +1417,8 @@ public class BoardManager : MonoBehaviour
 		{
 			ITile temp = GetBlockerNext(tile);
 			
-			// 벽을 만났을 때
-			if (temp == null)
+			// 벽을 만났을 때; a landing that sends the ball straight back onto this jump is no way on
+			if (temp == null || GetBlockerNext(temp) == tile)
 				return false;
 			
 			return IsValidMove(temp.GetX, temp.GetY);
