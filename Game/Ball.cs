@@ -32,7 +32,6 @@ public class Ball : MonoBehaviour
     private Sequence sq;
     private IEnumerator coWarp;
     private Tweener tweener;
-    private static TweenDelegate.TweenCallback ado;
 
     public PathData GetPathData
     {
@@ -137,7 +136,7 @@ public class Ball : MonoBehaviour
         // The target is only peeked, not dequeued, so the queue is left for the caller to consume.
         var nextTile = GameManager.BM.GetInputQueue.Peek();
         Vector3 targetPos = nextTile.myTransform.localPosition;
-        Vector3 q = transform.localScale;
+        Vector3 startScale = transform.localScale;
         float jumpTime = 0f;
         // Moves keep the ball at z -7, the same depth used by SetInitPos and ResetPosForHint.
         targetPos.z = -7f;
@@ -152,9 +151,9 @@ public class Ball : MonoBehaviour
         // jump
         else if (GameManager.BM.PreTile.GetTileType == TILETYPE.JUMP)
         {
-            Sequence sq = new Sequence();
-            sq.Append(HOTween.To(myTransform, 0.35f, new TweenParms().Prop("localScale", q * 2f)));
-            sq.Append(HOTween.To(myTransform, 0.35f, new TweenParms().Prop("localScale", q)));
+            Sequence scaleSeq = new Sequence();
+            scaleSeq.Append(HOTween.To(myTransform, 0.35f, new TweenParms().Prop("localScale", startScale * 2f)));
+            scaleSeq.Append(HOTween.To(myTransform, 0.35f, new TweenParms().Prop("localScale", startScale)));
 
             // 0.15 + 0.2 + 0.275 = 0.625 s of linear travel. The scale sequence of 2 x 0.35 = 0.7
             // s outlasts it.
@@ -166,7 +165,7 @@ public class Ball : MonoBehaviour
                     isMoving = false;
                 }));
 
-            sq.Play();
+            scaleSeq.Play();
             BMSoundHelper.Play("play_jump", false);
         }
         // else tile
@@ -236,12 +235,12 @@ public class Ball : MonoBehaviour
         List<Vector3> _tmpPos = new List<Vector3>();
         ITile cand = null;
         Vector3 targetPos = new Vector3();
-        Vector3 q = transform.localScale;
+        Vector3 startScale = transform.localScale;
 
-        // doWarpCount counts the points in the current run; each point adds 0.25 s. For example,
+        // runPointCount counts the points in the current run; each point adds 0.25 s. For example,
         // three plain tiles then a warp gives 4 points, so that segment lasts 1.0 s.
         int doJumpCount = 0;
-        int doWarpCount = 0;
+        int runPointCount = 0;
         int delaywarpCount = 0;
         float jumpTime = 0f;
         // delayTime tracks where jump scale tweens are inserted into sq. warpDelayTime is the wait
@@ -295,8 +294,8 @@ public class Ball : MonoBehaviour
 
                 sq.Append(HOTween.To(myTransform, jumpTotalTime, new TweenParms().Prop("localPosition",
                     new PlugVector3Path(_tmpPos.ToArray(), PathType.Curved)).Ease(EaseType.Linear)));
-                sq.Insert(delayTime, HOTween.To(myTransform, 0.4f, new TweenParms().Prop("localScale", q * 2).Ease(EaseType.Linear)));
-                sq.Insert(delayTime + 0.4f, HOTween.To(myTransform, 0.4f, new TweenParms().Prop("localScale", q).Ease(EaseType.Linear)));
+                sq.Insert(delayTime, HOTween.To(myTransform, 0.4f, new TweenParms().Prop("localScale", startScale * 2).Ease(EaseType.Linear)));
+                sq.Insert(delayTime + 0.4f, HOTween.To(myTransform, 0.4f, new TweenParms().Prop("localScale", startScale).Ease(EaseType.Linear)));
 
                 isjump = false;
             }
@@ -336,8 +335,8 @@ public class Ball : MonoBehaviour
                 else if (isWarp == false && pathTile[i].GetTileType == TILETYPE.WARP)
                 {
                     _tmpPos.Add(targetPos);
-                    doWarpCount++;
-                    jumpTime = doWarpCount * 0.25f;
+                    runPointCount++;
+                    jumpTime = runPointCount * 0.25f;
 
                     delayTime += jumpTime;
 
@@ -359,15 +358,15 @@ public class Ball : MonoBehaviour
                     isWarp = true;
                     // The run resets here, and the warp's exit point is added on the next pass
                     // through the isWarp branch.
-                    doWarpCount = 0;
+                    runPointCount = 0;
                     _tmpPos.Clear();
                 }
                 // stop la nhảy
                 else if (pathTile[i].GetTileType == TILETYPE.JUMP)
                 {
                     _tmpPos.Add(targetPos);
-                    doWarpCount++;
-                    jumpTime = doWarpCount * 0.25f;
+                    runPointCount++;
+                    jumpTime = runPointCount * 0.25f;
 
                     warpDelayTime += jumpTime;
 
@@ -379,14 +378,14 @@ public class Ball : MonoBehaviour
                                 new PlugVector3Path(_tmpPos.ToArray(), PathType.Curved)).Ease(EaseType.Linear)));
                     }
                     isjump = true;
-                    doWarpCount = 0;
+                    runPointCount = 0;
                     _tmpPos.Clear();
                 }
                 else if (pathTile[i].GetTileType == TILETYPE.ICE)
                 {
                     _tmpPos.Add(targetPos);
-                    doWarpCount++;
-                    jumpTime = doWarpCount * 0.25f ;
+                    runPointCount++;
+                    jumpTime = runPointCount * 0.25f ;
 
                     delayTime += jumpTime;
                     warpDelayTime += jumpTime;
@@ -399,20 +398,20 @@ public class Ball : MonoBehaviour
                                 new PlugVector3Path(_tmpPos.ToArray(), PathType.Curved)).Ease(EaseType.Linear)));
                     }
                     isIce = true;
-                    doWarpCount = 0;
+                    runPointCount = 0;
                     _tmpPos.Clear();
                 }
                 // move thường
                 else
                 {                
                     _tmpPos.Add(targetPos);
-                    doWarpCount++;
+                    runPointCount++;
                 }
             }
         }
 
         // Flushes the last run, along the same absolute points as the earlier segments.
-        jumpTime = doWarpCount * 0.25f;
+        jumpTime = runPointCount * 0.25f;
         if (_tmpPos.Count > 0)
         {
             sq.Append(HOTween.To(myTransform, 0, "localPosition", _tmpPos[0]));
@@ -444,8 +443,8 @@ public class Ball : MonoBehaviour
     {
         // Waits until sq reaches the warp tile, plus a small fixed offset, before pausing sq and
         // running the warp effect.
-        float dd = _delay + 0.117f;
-        yield return new WaitForSeconds(dd);
+        float waitTime = _delay + 0.117f;
+        yield return new WaitForSeconds(waitTime);
         StopDust();
         sq.Pause();
 
@@ -463,12 +462,12 @@ public class Ball : MonoBehaviour
         // reaches 0, so that tween must target zero scale.
         while (myTransform.localScale.x > 0f)
         {
-            float x = r * Mathf.Cos(angle);
-            float y = r * Mathf.Sin(angle);
+            float dx = r * Mathf.Cos(angle);
+            float dy = r * Mathf.Sin(angle);
 
             angle += 0.5f;
-            centerPos.x += x;
-            centerPos.y += y;
+            centerPos.x += dx;
+            centerPos.y += dy;
             myTransform.localPosition = centerPos;
 
             yield return null;
@@ -506,12 +505,12 @@ public class Ball : MonoBehaviour
 
         while (myTransform.localScale.x > 0f)
         {
-            float x = r * Mathf.Cos(angle);
-            float y = r * Mathf.Sin(angle);
+            float dx = r * Mathf.Cos(angle);
+            float dy = r * Mathf.Sin(angle);
 
             angle += 0.5f;
-            centerPos.x += x;
-            centerPos.y += y;
+            centerPos.x += dx;
+            centerPos.y += dy;
             myTransform.localPosition = centerPos;
 
             yield return null;
@@ -579,7 +578,7 @@ public class Ball : MonoBehaviour
                                     BMSoundHelper.Play("clear_ballRoll", false);
                                 }
 
-                                if (isJump && pt.IsLangingTile)
+                                if (isJump && pt.IsLandingTile)
                                 {
                                     pt.PlayLandingAni();
                                     isJump = false;
@@ -637,7 +636,7 @@ public class Ball : MonoBehaviour
                             {
                                 pt.ShowRollPoint();
 
-                                if (isJump && pt.IsLangingTile)
+                                if (isJump && pt.IsLandingTile)
                                 {
                                     pt.PlayLandingAni();
                                     isJump = false;
@@ -701,16 +700,16 @@ public class Ball : MonoBehaviour
         // isDone stays false until the two 0.2 s steps finish, so repeated blocked inputs cannot
         // stack bumps.
         isDone = false;
-        Sequence sq = new Sequence(
+        Sequence bumpSeq = new Sequence(
             new SequenceParms()
             .OnComplete(delegate 
             {
                 isDone = true;
             }));
 
-        sq.Append(HOTween.To(myTransform, 0.1f, new TweenParms().Prop("localPosition", ballTween)));
-        sq.Append(HOTween.To(myTransform, 0.1f, new TweenParms().Prop("localPosition", ballMiddle)));
-        sq.Play();
+        bumpSeq.Append(HOTween.To(myTransform, 0.1f, new TweenParms().Prop("localPosition", ballTween)));
+        bumpSeq.Append(HOTween.To(myTransform, 0.1f, new TweenParms().Prop("localPosition", ballMiddle)));
+        bumpSeq.Play();
     }
 
     public void StopDust()

@@ -424,7 +424,7 @@ public class BoardManager : MonoBehaviour
 
 		ITile item = pathObj.GetComponentInChildren<ITile>();
 		PathTileList.Add(item);
-		item.SetData(_tile.GetId, _tile.GetX, _tile.GetY, 0, 0, (int)0, 0);
+		item.SetData(_tile.GetId, _tile.GetX, _tile.GetY, 0, 0, 0, 0);
 		
 		Vector3 tempPos = _tile.myTransform.localPosition;
 		tempPos.z = 0;
@@ -734,22 +734,22 @@ public class BoardManager : MonoBehaviour
 			
 			if (tempTile.GetTileType != TILETYPE.NORMAL && tempTile.GetTileType != TILETYPE.END)
 			{
-				ITile temp = GetBlockerNext(tempTile);
+				ITile secondLanding = GetBlockerNext(tempTile);
 				// A second blocker with no landing (an ice slide off the board, a lone warp) or an
 				// invalid one stops chaining here: the ball still moves to the first landing. A
 				// warp's move has already started above.
-				if (temp == null || !IsValidMove(temp.GetX, temp.GetY))
+				if (secondLanding == null || !IsValidMove(secondLanding.GetX, secondLanding.GetY))
 				{
 					if (tile.GetTileType != TILETYPE.WARP)
 						StartMoveBall();
 					return;
 				}
 
-				ITile temp2 = GetTile(temp.GetX, temp.GetY);
-				temp2.SelectTile();			// tile click effect
-				currentTile = temp2;
-				inputQueue.Enqueue(temp2);
-				stackUndo.Push(new UnDoInfo(temp2, temp2.transform.localPosition));
+				ITile secondLandingTile = GetTile(secondLanding.GetX, secondLanding.GetY);
+				secondLandingTile.SelectTile();			// tile click effect
+				currentTile = secondLandingTile;
+				inputQueue.Enqueue(secondLandingTile);
+				stackUndo.Push(new UnDoInfo(secondLandingTile, secondLandingTile.transform.localPosition));
 			}
 		}
 		
@@ -810,7 +810,7 @@ public class BoardManager : MonoBehaviour
 		}
 		
 		// 도착한 타일이 landingTile 이라면 애니메이션
-		if (tile.IsLangingTile)
+		if (tile.IsLandingTile)
 		{
 			tile.PlayLandingAni();
 		}
@@ -1193,7 +1193,7 @@ public class BoardManager : MonoBehaviour
 		}
 		else
 		{
-			FLIPDIRECTION dir = FLIPDIRECTION.NONE;
+			FLIPDIRECTION handDir = FLIPDIRECTION.NONE;
 			handInfo.SetPosition(new Vector3(-0.5f, -1.2f, -7f));
 			
 			// The hand direction comes from the arrival tile and the target cell. Same column
@@ -1202,26 +1202,26 @@ public class BoardManager : MonoBehaviour
 			{
 				if (preTile.GetY > y)
 				{
-					dir = FLIPDIRECTION.UP;
+					handDir = FLIPDIRECTION.UP;
 				}
 				else 
 				{
-					dir = FLIPDIRECTION.DOWN;
+					handDir = FLIPDIRECTION.DOWN;
 				}
 			}
 			else 
 			{
 				if (preTile.GetX > x)
 				{
-					dir = FLIPDIRECTION.LEFT;
+					handDir = FLIPDIRECTION.LEFT;
 				}
 				else
 				{
-					dir = FLIPDIRECTION.RIGHT;
+					handDir = FLIPDIRECTION.RIGHT;
 				}
 			}
 			
-			handInfo.HintAnimation(dir);
+			handInfo.HintAnimation(handDir);
 		}
 	}
 
@@ -1472,24 +1472,24 @@ public class BoardManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator coUndoTile()
 	{
-		ITile ut = null;
-		ITile nt = null;
+		ITile poppedTile = null;
+		ITile topTile = null;
 		
 		do
 		{
 			isDone = false;
 			
 			UnDoInfo undo = stackUndo.Pop();
-			ut = undo.unDoTile;
+			poppedTile = undo.unDoTile;
 
 			UnDoInfo newInfo = stackUndo.Peek();
 			Vector3 prePos = newInfo.unDoPos;
 			
-			nt = newInfo.unDoTile;
-			nt.UnDoInPlace(0.3f);
+			topTile = newInfo.unDoTile;
+			topTile.UnDoInPlace(0.3f);
 
-			currentTile = nt;
-			preTile = nt;
+			currentTile = topTile;
+			preTile = topTile;
 		
 			ball.StartMove(CallbackBallAni, newInfo);
 
@@ -1500,10 +1500,10 @@ public class BoardManager : MonoBehaviour
 				yield return new WaitForSeconds(0.1f);
 			}
 			
-			ut.UnselectTile();
-		} while (nt.GetTileType == TILETYPE.JUMP || 
-				 nt.GetTileType == TILETYPE.ICE ||
-				 nt.GetTileType == TILETYPE.WARP);
+			poppedTile.UnselectTile();
+		} while (topTile.GetTileType == TILETYPE.JUMP || 
+				 topTile.GetTileType == TILETYPE.ICE ||
+				 topTile.GetTileType == TILETYPE.WARP);
 		
 		popQueue.Clear();
 		popQueue.Enqueue(currentTile);

@@ -23,13 +23,13 @@ public static class Direction
 		{
 			float powx = Mathf.Pow(initPosition.x - position.x, 2);
 			float powy = Mathf.Pow(initPosition.y - position.y, 2);
-			float pow = Mathf.Sqrt(powx + powy);
+			float distance = Mathf.Sqrt(powx + powy);
 			
 			float interval = Time.realtimeSinceStartup - initClickTime;
 			
 			// Set at most once per Init: the finger must move more than 0.5 units within 1 s. For
 			// example, (0,0) to (0.4,0.4) gives about 0.57, which counts.
-			if(pow > intervalLength && interval <= 1)
+			if(distance > intervalLength && interval <= 1)
 			{
 				// When |dx| equals |dy|, the move counts as horizontal.
 				if(powx >= powy)
@@ -56,9 +56,9 @@ public static class Direction
 	{		
 		// CurrentTile is read before the NONE check, so it must be non-null even when no swipe was
 		// found.
-		ITile t = GameManager.BM.CurrentTile;
-		int x = t.GetX;
-		int y = t.GetY;
+		ITile currentTile = GameManager.BM.CurrentTile;
+		int x = currentTile.GetX;
+		int y = currentTile.GetY;
 		
 		if(direction == FLIPDIRECTION.NONE)
 			return null;
@@ -72,8 +72,7 @@ public static class Direction
 		else if(direction == FLIPDIRECTION.DOWN)
 			y = y + 1;
 		
-		ITile t2 = GameManager.BM.GetTile(x, y);
-		return t2;
+		return GameManager.BM.GetTile(x, y);
 	}
 	
 }

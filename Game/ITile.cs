@@ -129,7 +129,7 @@ public class ITile : MonoBehaviour
         set { isUsed = value; }
     }
 
-    public bool IsLangingTile
+    public bool IsLandingTile
     {
         get { return isLandingTile; }
         set { isLandingTile = value; }
@@ -163,7 +163,7 @@ public class ITile : MonoBehaviour
     /// <summary>
     /// Counts ShowRollPoint calls; it is never reset here.
     /// </summary>
-    int num = 0;
+    int rollPointCount = 0;
 
     /// <summary>
     /// When a tween is running it is completed first, so its end scale is reached before the
@@ -211,12 +211,12 @@ public class ITile : MonoBehaviour
 
     public void PlayLandingAni()
     {
-        Sequence seq = new Sequence();
+        Sequence landingSeq = new Sequence();
 
         // Quick press bounce: 85% scale, then back, 0.3 s in total.
-        seq.Append(HOTween.To(rot.transform, 0.15f, new TweenParms().Prop("localScale", myScale * 0.85f).Ease(EaseType.Linear)));
-        seq.Append(HOTween.To(rot.transform, 0.15f, new TweenParms().Prop("localScale", myScale).Ease(EaseType.Linear)));
-        seq.Play();
+        landingSeq.Append(HOTween.To(rot.transform, 0.15f, new TweenParms().Prop("localScale", myScale * 0.85f).Ease(EaseType.Linear)));
+        landingSeq.Append(HOTween.To(rot.transform, 0.15f, new TweenParms().Prop("localScale", myScale).Ease(EaseType.Linear)));
+        landingSeq.Play();
     }
 
     /// <summary>
@@ -479,7 +479,7 @@ public class ITile : MonoBehaviour
 
     public virtual void SetFlip(FLIPDIRECTION dir) { }
     public virtual void PlayFlip(bool isAnimation = true) { }
-    protected virtual void SetHover(int number, bool isClicked = false) { }    
+    protected virtual void SetHover(int number, bool isUsed = false) { }    
     public virtual void SetImage() { }
     public virtual void Reset() { }
 
@@ -650,16 +650,16 @@ public class ITile : MonoBehaviour
     }
 
     /// <summary>
-    /// num rises on every call, even when nothing is shown. A path tile shows only the call whose
+    /// rollPointCount rises on every call, even when nothing is shown. A path tile shows only the call whose
     /// count equals answer; start and ice tiles never show.
     /// </summary>
     public void ShowRollPoint()
     {
-        num++;
+        rollPointCount++;
 
         if (tileType == TILETYPE.PATH)
         {
-            if (answer != num)
+            if (answer != rollPointCount)
             {
                 return;
             }
@@ -675,8 +675,8 @@ public class ITile : MonoBehaviour
         // Random x within half a tile of centre, raised half a tile, at z -10 in front of tiles.
         // Tiles under 0.5 scale the label to 1.5x tile size, e.g. 0.4 gives 0.6.
         float tSize = GameManager.BM.tileSize * 0.5f;
-        float x = Random.Range(tSize * -1, tSize);
-        pos.x += x;
+        float offsetX = Random.Range(tSize * -1, tSize);
+        pos.x += offsetX;
         pos.y += tSize;
         pos.z = -10;
 
@@ -693,7 +693,7 @@ public class ITile : MonoBehaviour
         RollPoint item = BMPool.GetItem<RollPoint>("rollPoint", GameManager.BM.tileParent.transform);
         item.transform.localPosition = pos;
         item.transform.localScale = scale;
-        item.ShowPoint(num);
+        item.ShowPoint(rollPointCount);
     }
 
     void TileClickDown()

@@ -8,10 +8,10 @@ public class JsonLoader {
 
 	}
 
-	public static TileInfo GetTileInfo(string titleName)
+	public static TileInfo GetTileInfo(string levelName)
 	{
 
-		string fileName = string.Format("square_level/{0}",titleName);
+		string fileName = string.Format("square_level/{0}",levelName);
 		Debug.Log("fileName : " + fileName);
 		// Loads Resources/square_level/<name>. Deserializing throws if the asset is missing, even
 		// after the assert.

@@ -33,7 +33,7 @@ public class PathData  {
 		}
 	}
 
-	public List<RAILTYPE> GetRailTYpe{
+	public List<RAILTYPE> GetRailType{
 		get{
 			return RailType;
 		}

@@ -10,7 +10,7 @@ public class WarpTile : ITile
     public GameObject yellowEffect;
     public GameObject blueEffect;
 
-    private int intType;
+    private int warpCode;
 
     public WarpTile() { }
 
@@ -18,7 +18,7 @@ public class WarpTile : ITile
     {
         SetTileType(TILETYPE.WARP);
         // The code is kept so SetHover and coOffEffect know which effect to toggle.
-        intType = warp;
+        warpCode = warp;
 
         // The effect of the other colour is turned off; with another code both keep their scene
         // state.
@@ -47,11 +47,11 @@ public class WarpTile : ITile
         {
             frontImage.color = new Color(1f, 1f, 1f, 1f);
 
-            if (intType == (int)WARPTYPE.BLUE)
+            if (warpCode == (int)WARPTYPE.BLUE)
             {
                 blueEffect.SetActive(true);
             }
-            else if (intType == (int)WARPTYPE.ORANGE)
+            else if (warpCode == (int)WARPTYPE.ORANGE)
             {
                 yellowEffect.SetActive(true);
             }
@@ -63,11 +63,11 @@ public class WarpTile : ITile
         yield return new WaitForSeconds(0.5f);
         frontImage.color = new Color(1f, 1f, 1f, 0.6f);
 
-        if (intType == (int)WARPTYPE.BLUE)
+        if (warpCode == (int)WARPTYPE.BLUE)
         {
             blueEffect.SetActive(false);
         }
-        else if (intType == (int)WARPTYPE.ORANGE)
+        else if (warpCode == (int)WARPTYPE.ORANGE)
         {
             yellowEffect.SetActive(false);
         }

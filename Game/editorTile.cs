@@ -155,22 +155,22 @@ public class editorTile : MonoBehaviour {
             case (int)EDITORTILE.NORMAL_1:
                 image.SetSprite("block_wood_1");
                 number = 1;
-                tileType = 0;
+                tileType = (int)TILETYPE.NORMAL;
                 break;
             case (int)EDITORTILE.NORMAL_2:
                 image.SetSprite("block_wood_1");
                 number = 2;
-                tileType = 0;
+                tileType = (int)TILETYPE.NORMAL;
                 break;
             case (int)EDITORTILE.NORMAL_3:
                 image.SetSprite("block_wood_1");
                 number = 3;
-                tileType = 0;
+                tileType = (int)TILETYPE.NORMAL;
                 break;
             case (int)EDITORTILE.NORMAL_4:
                 image.SetSprite("block_wood_1");
                 number = 4;
-                tileType = 0;
+                tileType = (int)TILETYPE.NORMAL;
                 break;
             case (int)EDITORTILE.ICE:
                 image.SetSprite("block_ice");
