@@ -35,9 +35,8 @@ public class Tutorial2PopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		description.gameObject.SetActive( false );
 		arrow.SetActive( false );
 
-		object ps = param;
 		// param must be the string "restart" or "undo".
-		type = (string)ps;
+		type = (string)param;
 
 		switch (type) {
 		case "restart" :

@@ -174,7 +174,7 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		goTile.GetComponent<BoxCollider>().enabled = false;
 		
 		ITile tile = goTile.GetComponent<ITile> ();
-		PriveLio.Diagnostics.Debugger.Assert( tile != (ITile)null );
+		PriveLio.Diagnostics.Debugger.Assert( tile != null );
 		
 		tiles.Add(tile);
 
@@ -667,7 +667,7 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	void StartMove(Holoville.HOTween.Core.TweenDelegate.TweenCallback callBack, Vector3 _target, bool isJump = false) {
 		float speed =  0.2f;
 		// The ball's current scale is kept so the jump pulse returns to it exactly.
-		Vector3 tag = ball.transform.localScale;
+		Vector3 originalScale = ball.transform.localScale;
 		// Packs 5 and 6 lay out the ball 1.35 higher than the tiles, matching the start offset in
 		// tutorial3. Every move target is pushed to z -7 so the ball draws in front of the tiles.
 		if (packIndex == 5 || packIndex == 6) {
@@ -679,8 +679,8 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		if (isJump) {
 			speed = 0.5f;
 			Holoville.HOTween.Sequence seq = new Holoville.HOTween.Sequence ();
-			seq.Append (Holoville.HOTween.HOTween.To(ball.transform, 0.25f, new Holoville.HOTween.TweenParms().Prop ("localScale", tag*1.5f)));
-			seq.Append (Holoville.HOTween.HOTween.To(ball.transform, 0.25f, new Holoville.HOTween.TweenParms().Prop ("localScale", tag)));
+			seq.Append (Holoville.HOTween.HOTween.To(ball.transform, 0.25f, new Holoville.HOTween.TweenParms().Prop ("localScale", originalScale*1.5f)));
+			seq.Append (Holoville.HOTween.HOTween.To(ball.transform, 0.25f, new Holoville.HOTween.TweenParms().Prop ("localScale", originalScale)));
 			seq.Play();
 		}
 

@@ -834,7 +834,7 @@ public class TutorialSlidePopupHandler  : MonoBehaviour, IHandlerBase, IPopupWnd
 	// 길 주행
 	private void PlayClearAnimation( TweenDelegate.TweenCallback callBack )
 	{
-		List<Vector3> tileList = new List<Vector3>();
+		List<Vector3> path = new List<Vector3>();
 		ITile target = null;
 
 		Sequence seq;
@@ -864,20 +864,20 @@ public class TutorialSlidePopupHandler  : MonoBehaviour, IHandlerBase, IPopupWnd
 			v = tutorialTile[i].myTransform.localPosition;
 			// All path points share z -10, so the ball moves at one depth.
 			v.z = -10;
-			tileList.Add( v );	
+			path.Add( v );	
 			count++;
 		}
 		
 		// Travel time is 0.25 s per tile, e.g. 4 tiles take 1.0 s.
 		speedTime = count * 0.25f;
-		if( tileList.Count > 0)
+		if( path.Count > 0)
 		{
 			// The first tween has zero length and only snaps to the first point. A path tween is
 			// added only when there are at least two points.
-			seq.Append(HOTween.To(ball.transform, 0, "localPosition", tileList[0]));
-			if(tileList.Count > 1)
+			seq.Append(HOTween.To(ball.transform, 0, "localPosition", path[0]));
+			if(path.Count > 1)
 			{
-				seq.Append(HOTween.To( ball.transform, speedTime, new TweenParms().Prop("localPosition", new PlugVector3Path(tileList.ToArray(), false), false).Ease(EaseType.Linear)));	
+				seq.Append(HOTween.To( ball.transform, speedTime, new TweenParms().Prop("localPosition", new PlugVector3Path(path.ToArray(), false), false).Ease(EaseType.Linear)));	
 			}
 		}
 		seq.Play();
