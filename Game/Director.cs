@@ -152,7 +152,4 @@ public class Director : MonoBehaviour
 		});	
 	}
 	
-	static Dictionary<string,int> adl;
-	static Action<bool> adm;
-	
 }

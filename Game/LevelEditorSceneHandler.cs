@@ -192,9 +192,9 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			piece.Add("y", (i % heightCount));
             
 			tile = tileParent.GetChild(i).GetComponent<editorTile>();
-			piece.Add("type", (int)tile.GetTileType);
-			piece.Add("jumpDir", (int)tile.GetJumpType);
-			piece.Add("warpCol", (int)tile.GetWarpType);
+			piece.Add("type", tile.GetTileType);
+			piece.Add("jumpDir", tile.GetJumpType);
+			piece.Add("warpCol", tile.GetWarpType);
 			piece.Add("num", tile.GetNumber);
 			// "answer" takes the same number as "num"; the editor keeps one number per tile.
 			piece.Add("answer", tile.GetNumber);
@@ -376,12 +376,12 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	{
 		// Both files must exist. The loaded lists replace everything held in memory, including
 		// unsaved edits.
-		string file = System.IO.File.ReadAllText(Application.dataPath + "/Data/text/" + DataContainer<Data.Root>.GetPostfix() + "/Package.txt");
-		Data.Package[] convertPack = JsonFx.Json.JsonReader.Deserialize<Data.Package[]>(file);
+		string packageJson = System.IO.File.ReadAllText(Application.dataPath + "/Data/text/" + DataContainer<Data.Root>.GetPostfix() + "/Package.txt");
+		Data.Package[] convertPack = JsonFx.Json.JsonReader.Deserialize<Data.Package[]>(packageJson);
 		this.packList = new List<Data.Package>(convertPack);
         
-		string file2 = System.IO.File.ReadAllText(Application.dataPath + "/Data/text/" + DataContainer<Data.Root>.GetPostfix() + "/Solve.txt");
-		Data.Solve[] convertSolve = JsonFx.Json.JsonReader.Deserialize<Data.Solve[]>(file2);
+		string solveJson = System.IO.File.ReadAllText(Application.dataPath + "/Data/text/" + DataContainer<Data.Root>.GetPostfix() + "/Solve.txt");
+		Data.Solve[] convertSolve = JsonFx.Json.JsonReader.Deserialize<Data.Solve[]>(solveJson);
 		this.solveList = new List<Data.Solve>(convertSolve);
         
 		Debug.Log("Road Packages : " + DataContainer<Data.Root>.GetPostfix() + " :: " + packList.Count + " , Solves : " + this.solveList.Count);
@@ -398,9 +398,9 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			
 			// The editor board becomes a LevelInfo through a JSON round trip, so play mode sees
 			// the same data a saved level would.
-			string createBoard = MakeBoardInfo();
+			string boardJson = MakeBoardInfo();
 			
-			Data.LevelInfo level = JsonFx.Json.JsonReader.Deserialize<Data.LevelInfo>(createBoard);
+			Data.LevelInfo level = JsonFx.Json.JsonReader.Deserialize<Data.LevelInfo>(boardJson);
 			GameManager.BM.SetData(level, GAMEMODE.EDITOR);
 			
 			// In PLAY mode Update returns at once, so right-click clearing is off.
@@ -552,9 +552,9 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			level.pieces[i] = new Data.pieceInfo();
 			level.pieces[i].x = this.tileList[i].GetX;
 			level.pieces[i].y = this.tileList[i].GetY;
-			level.pieces[i].type = (int)this.tileList[i].GetTileType;
-			level.pieces[i].jumpDir = (int)this.tileList[i].GetJumpType;
-			level.pieces[i].warpCol = (int)this.tileList[i].GetWarpType;
+			level.pieces[i].type = this.tileList[i].GetTileType;
+			level.pieces[i].jumpDir = this.tileList[i].GetJumpType;
+			level.pieces[i].warpCol = this.tileList[i].GetWarpType;
 			level.pieces[i].num = this.tileList[i].GetNumber;
 			level.pieces[i].answer = this.tileList[i].GetNumber;
 		}
@@ -595,9 +595,9 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		levelInfoTxt.text = packList[currentPackIdx].package + " - " + levelInfoIndex.ToString();
 		
 		int i = 0;
-		for (i = 0; i < ((Component)this.tileParent).transform.childCount; ++i)
+		for (i = 0; i < this.tileParent.transform.childCount; ++i)
 		{
-			Destroy(((Component)((Component)this.tileParent).transform.GetChild(i)).gameObject);
+			Destroy(this.tileParent.transform.GetChild(i).gameObject);
 		}
 		
 		Data.LevelInfo level = packList[currentPackIdx].levels[currentLevelIdx];
@@ -664,9 +664,9 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i] = new Data.pieceInfo();
 			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].x = this.tileList[i].GetX;
 			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].y = this.tileList[i].GetY;
-			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].type = (int)this.tileList[i].GetTileType;
-			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].jumpDir = (int)this.tileList[i].GetJumpType;
-			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].warpCol = (int)this.tileList[i].GetWarpType;
+			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].type = this.tileList[i].GetTileType;
+			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].jumpDir = this.tileList[i].GetJumpType;
+			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].warpCol = this.tileList[i].GetWarpType;
 			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].num = this.tileList[i].GetNumber;
 			this.packList[currentPackIdx].levels[currentLevelIdx].pieces[i].answer = this.tileList[i].GetNumber;
 		}
@@ -691,9 +691,9 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		{
 			// The palette choice is stored here, and OnClickEditorTile applies it to each board
 			// tile clicked.
-			this.selectedTileType = (int)tile.GetEditorType;
-			this.jumpTileType = (int)tile.GetJumpType;
-			this.warpTileType = (int)tile.GetWarpType;
+			this.selectedTileType = tile.GetEditorType;
+			this.jumpTileType = tile.GetJumpType;
+			this.warpTileType = tile.GetWarpType;
 		}
 		
 		Debugger.Assert(tile != null);

@@ -23,11 +23,11 @@ public class LoadingHandler : MonoBehaviour
 	{
 		// Scales the quad to cover the screen while keeping the texture's aspect ratio, cropping
 		// the overflow. Example: a 2:1 image on a 16:9 screen 10 high gives 20 x 10.
-		Texture buffer = GetComponent<Renderer>().sharedMaterial.mainTexture;
+		Texture texture = GetComponent<Renderer>().sharedMaterial.mainTexture;
 		Rect camRect = cam.ScreenExtents;
 		
-		float widthImg = (float)buffer.width;
-		float heightImg = (float)buffer.height;
+		float widthImg = (float)texture.width;
+		float heightImg = (float)texture.height;
 		
 		float ratioImg = widthImg / heightImg;
 		float ratioScreen = camRect.width / camRect.height;

@@ -200,12 +200,12 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 
 	void DwattStageInfo()
 	{
-		string temp = string.Empty;
+		string stageInfo = string.Empty;
 
-		temp = GameData.GetStageInfo(); // 스테지 정보
+		stageInfo = GameData.GetStageInfo(); // 스테지 정보
 
 		// DWATT : 스테이지 진입 통계 // null처리 X:스테이지나 퍼즐 정보는 키값이기 때문에 무조건 있어야한다
-		DWATTHelper.startStageEvent(temp);
+		DWATTHelper.startStageEvent(stageInfo);
 	}
 
 	public void SetBallSpr()
@@ -337,34 +337,34 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 		}
 
 		PriveLio.Diagnostics.Debugger.Assert((result != null), "PlaySceneHandler.CallBackShopPopup : result is null");
-		int levelCount = DataContainer<Data.Root>.Data.gameData.record.currentLevelIndex;
+		int levelIdx = DataContainer<Data.Root>.Data.gameData.record.currentLevelIndex;
 
 		// next
-		if((int)result == 0)
+		if((int)result == (int)CLEAR.NEXT)
 		{
 			// The last level of the last package goes to the package list, and the last level of
 			// another package goes to the level list. Otherwise the next level loads in place.
-			if(GameData.IsLastPackage(packIdx) && (levelCount == DataContainer<Data.Root>.Data.packages[packIdx].levels.Length-1))
+			if(GameData.IsLastPackage(packIdx) && (levelIdx == DataContainer<Data.Root>.Data.packages[packIdx].levels.Length-1))
 			{
 				Scene.ChangeTo("PackageScene");
 			}
-			else if(levelCount == DataContainer<Data.Root>.Data.packages[packIdx].levels.Length-1)
+			else if(levelIdx == DataContainer<Data.Root>.Data.packages[packIdx].levels.Length-1)
 			{
 				packIdx += 1;
 				Scene.ChangeTo("LevelScene", null);
 			}
 			else
 			{
-				levelCount += 1;
-				levelInfo = DataContainer<Data.Root>.Data.packages[packIdx].levels[levelCount];
+				levelIdx += 1;
+				levelInfo = DataContainer<Data.Root>.Data.packages[packIdx].levels[levelIdx];
 				InitGame();
 			}
 		}
-		else if((int)result == 1)
+		else if((int)result == (int)CLEAR.LEVEL)
 		{
 			Scene.ChangeTo("LevelScene", null);
 		}
-		else if((int)result == 2)
+		else if((int)result == (int)CLEAR.PACK)
 		{
 			UpdateCoin();
 			if(GameData.IsThemeClear(DataContainer<Data.Root>.Data.packages[packIdx].theme))
@@ -376,7 +376,7 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 				Scene.ChangeTo("LevelScene", null);
 			}
 		}
-		else if((int)result == 3)
+		else if((int)result == (int)CLEAR.NEXTPACK)
 		{
 			UpdateCoin();
 			if(GameData.IsThemeClear(DataContainer<Data.Root>.Data.packages[packIdx].theme))
@@ -389,13 +389,13 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 				// packIdx+1 must exist.
 				GameData.SaveCurrentPack(packIdx+1);
 				packIdx += 1;
-				levelCount = 0;
-				Debug.Log("level index : NEXTPACK  " + levelCount);
-				levelInfo = DataContainer<Data.Root>.Data.packages[packIdx].levels[levelCount];
+				levelIdx = 0;
+				Debug.Log("level index : NEXTPACK  " + levelIdx);
+				levelInfo = DataContainer<Data.Root>.Data.packages[packIdx].levels[levelIdx];
 				InitGame();
 			}
 		}
-		else if((int)result == 4)
+		else if((int)result == (int)CLEAR.THEME)
 		{
 			Scene.ChangeTo("PackageScene", null);
 		}
