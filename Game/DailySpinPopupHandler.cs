@@ -54,7 +54,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     int[] itemCounts;
     int[] rewardTimes;
     string[] itemSpriteNames;
-    private int mForceReward = -1;
+    private int rewardSlot = -1;
 
 
     /// <summary>
@@ -225,9 +225,9 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 
         float ElementAngle = 0;
         // get random destination            
-        GetRandomElement(ref mForceReward, out ElementAngle);
+        GetRandomElement(ref rewardSlot, out ElementAngle);
 
-        StartCoroutine(CoPlay(mForceReward, ElementAngle, FinishAnimation));
+        StartCoroutine(CoPlay(rewardSlot, ElementAngle, FinishAnimation));
     }
 
     bool UpdateRotation(float initialAngle, float totalRotation, float initialTime, float speedUpTime)
@@ -239,10 +239,10 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         float precFactor = 1 - nonSpeedupPerc;
         // Remaps elapsed time to the part after the speed-up; with a speed-up of 0 this equals
         // perc.
-        float perc2 = (perc - nonSpeedupPerc) / precFactor;
+        float remappedPerc = (perc - nonSpeedupPerc) / precFactor;
 
         // Ease-out: at half of _TotalTime, 1 - 0.5^2.6 is about 0.84 of the rotation done.
-        perc = 1 - Mathf.Pow(1 - perc2, _Friction);
+        perc = 1 - Mathf.Pow(1 - remappedPerc, _Friction);
         perc = perc * precFactor + nonSpeedupPerc;
 
         float currentAngle = initialAngle + perc * totalRotation;
@@ -330,15 +330,15 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     void SetRewardItem()
     {
         // -1 means no spin has finished since SetDailySpinState reset it.
-        if (mForceReward == -1)
+        if (rewardSlot == -1)
         {
             return;
         }
         
-        int rewardTime = rewardTimes[mForceReward];
-        itemIcon.spriteName = itemSpriteNames[mForceReward];
+        int multiplier = rewardTimes[rewardSlot];
+        itemIcon.spriteName = itemSpriteNames[rewardSlot];
         // Slot 5 shows the video icon and shifts the sprite to make room for it.
-        if(mForceReward == 5)
+        if(rewardSlot == 5)
         {
             rewardVideoIcon.SetActive(true);
             itemIcon.transform.localPosition = new Vector3(1.22f, 0, 0);
@@ -351,7 +351,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         }
 
         // A multiplier of 1 shows a plain "Claim"; larger ones show the video icon and "x N".
-        if (rewardTime <= 1)
+        if (multiplier <= 1)
         {
             claimBtn.transform.Find("pImage/video").gameObject.SetActive(false);
             GameObject txt = claimBtn.transform.Find("pImage/txt").gameObject;
@@ -363,11 +363,11 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
             claimBtn.transform.Find("pImage/video").gameObject.SetActive(true);
             GameObject txt = claimBtn.transform.Find("pImage/txt").gameObject;
             txt.transform.localPosition = new Vector3(0.78f, -0.02f, -1f);
-            txt.GetComponent<tk2dTextMesh>().text = string.Format("x {0}", rewardTime);
+            txt.GetComponent<tk2dTextMesh>().text = string.Format("x {0}", multiplier);
         }
 
 
-        itemCount.text = string.Format("{0}", itemCounts[mForceReward]);
+        itemCount.text = string.Format("{0}", itemCounts[rewardSlot]);
     }
 
     void OnClickClaim()
@@ -375,7 +375,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         BMSoundHelper.Play ("common_click", false, 1f);
         // Only slots 0 to 2 with a multiplier of 1 pay out without an ad; of these only slot 2
         // qualifies. If no video can be shown, the tap does nothing.
-        if(mForceReward <= 2 && rewardTimes[mForceReward] == 1)
+        if(rewardSlot <= 2 && rewardTimes[rewardSlot] == 1)
         {
             StartCoroutine(coClosePopup());
         }
@@ -441,7 +441,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         BMSoundHelper.Play ("common_click", false, 1f);
         // Before a result exists, or on slot 5, closing pays nothing; otherwise it pays the base
         // amount first.
-        if (!isRewardAniStarted || mForceReward == 5)
+        if (!isRewardAniStarted || rewardSlot == 5)
         {
             Scene.ClosePopup("DailySpinPopup");
         }
@@ -463,11 +463,11 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
             {
                 // Multiplied by the slot's rewardTimes only when the ad completed, e.g. slot 0: 10
                 // x 4 = 40.
-                reward = itemCounts[mForceReward] * rewardTimes[mForceReward];
+                reward = itemCounts[rewardSlot] * rewardTimes[rewardSlot];
                 itemCount.text = string.Format("{0}", reward);
             } else
             {
-                reward = itemCounts[mForceReward];
+                reward = itemCounts[rewardSlot];
             }
 
             coinInfo.MoveCoin(itemIcon.transform.position, reward);
@@ -529,7 +529,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
             tweener.Kill();
             tweener = null;
         }
-        mForceReward = -1;
+        rewardSlot = -1;
         isShowAd = false;
         isGain = false;
 

@@ -175,7 +175,7 @@ public class GameData {
 	{
 		bool isClear = false;
 		string curTheme = theme;
-		int themeIndex  = 0;
+		int themeId     = 0;
 		int itemCount   = 0;
 		int clearCount  = 0;
 
@@ -203,7 +203,7 @@ public class GameData {
 		{
 			if(curTheme.Equals(DataContainer<Data.Root>.Data.themes[i].name))
 			{
-				themeIndex = DataContainer<Data.Root>.Data.themes[i].id;
+				themeId = DataContainer<Data.Root>.Data.themes[i].id;
 			}
 		}
 
@@ -211,7 +211,7 @@ public class GameData {
 		if(itemCount == clearCount)
 		{
 			isClear = true;
-			SaveClearThemeData(themeIndex);
+			SaveClearThemeData(themeId);
 		}
 
 		return isClear;
@@ -401,11 +401,11 @@ public class GameData {
 	public static void CleanWidgets(string item)
 	{
 		// Returns every in-use pooled item of this kind to the pool.
-		var v = BMPool.GetUsingItems(item);
+		var usingItems = BMPool.GetUsingItems(item);
 
-		for (int i = 0; i < v.Count; ++i)
+		for (int i = 0; i < usingItems.Count; ++i)
 		{
-			BMPool.Abandon(v[i]);
+			BMPool.Abandon(usingItems[i]);
 		}
 	}
 
@@ -433,15 +433,15 @@ public class GameData {
 	{
 		// The count is persisted before the event is logged, and the logged value is the new
 		// total.
-		int remainCount = DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountRestart;
-		remainCount++;
-		DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountRestart = remainCount;
+		int restartCount = DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountRestart;
+		restartCount++;
+		DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountRestart = restartCount;
 		DataContainer<Data.Root>.Data.packages[pack].levels[level].SaveContext();
 
 		string info = string.Empty;
 		info = GameData.GetStageInfo();
 
-		DWATTHelper.logEvent("RESTART",info,remainCount);
+		DWATTHelper.logEvent("RESTART",info,restartCount);
 	}
 
 	/// <summary>
@@ -451,14 +451,14 @@ public class GameData {
 	/// <param name="level">Level.</param>
 	public static void SaveUseHintCount(int pack ,int level)
 	{
-		int remainCount = DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountUseHint;
-		remainCount++;
-		DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountUseHint = remainCount;
+		int useHintCount = DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountUseHint;
+		useHintCount++;
+		DataContainer<Data.Root>.Data.packages[pack].levels[level].record.CountUseHint = useHintCount;
 		DataContainer<Data.Root>.Data.packages[pack].levels[level].SaveContext();
 
 		string info = string.Empty;
 		info = GameData.GetStageInfo();
-		DWATTHelper.logEvent("USE_HINT",info,remainCount);
+		DWATTHelper.logEvent("USE_HINT",info,useHintCount);
 	}
 
 	public static void SaveCurrentCoin()

@@ -106,7 +106,7 @@ public static class PushAlarm
         string message = string.Empty;
         // Built from DateTime.Today, so every time below is counted from midnight rather than from
         // now.
-        var now = DateTime.Today;
+        var today = DateTime.Today;
         // Random.Range on ints excludes the upper bound, so the offset is -14 to +14 minutes; the
         // lunch reminder lands between 11:46 and 12:14 tomorrow.
         int minute = Random.Range(0, 15);
@@ -114,29 +114,29 @@ public static class PushAlarm
         {
             minute *= -1;
         }
-        var notificationTime = now.AddDays(1).AddHours(12).AddMinutes(minute);
+        var notificationTime = today.AddDays(1).AddHours(12).AddMinutes(minute);
 
         title = "⏰ ROLLING TIME! ⏰";
         message = "⏰ It’s time to train your brain! ⏰";
         Alarm.Register("DailyLunchNoti", title, message, notificationTime);
 
         // Days 2, 3, 4 and 7 fall at midnight because no hours are added.
-        notificationTime = now.AddDays(2);
+        notificationTime = today.AddDays(2);
         title = "❗ Roll the Ball: Hidden Path! ❗";
         message = "❗ Solve the puzzle, find a path! ❗";
         Alarm.Register("DailyNoti2", title, message, notificationTime);
 
-        notificationTime = now.AddDays(3);
+        notificationTime = today.AddDays(3);
         title = "❗ HIDDEN PATH! ❗";
         message = "❓ Can you solve this? ❓";
         Alarm.Register("DailyNoti3", title, message, notificationTime);
 
-        notificationTime = now.AddDays(4);
+        notificationTime = today.AddDays(4);
         title = "❗ COME BACK! ❗";
         message = "❓ Can you solve this Hidden Path? ❓";
         Alarm.Register("DailyNoti4", title, message, notificationTime);
 
-        notificationTime = now.AddDays(7);
+        notificationTime = today.AddDays(7);
         title = "✉ BIG REWARDS! ✉";
         message = "✉ Come back quickly! ✉";
         Alarm.Register("DailyNoti7", title, message, notificationTime);
