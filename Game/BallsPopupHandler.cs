@@ -104,10 +104,10 @@ public class BallsPopupHandler : MonoBehaviour, IScrollPage, IHandlerBase, IPopu
 	void OnClickSelectBtn(tk2dUIItem item)
 	{
 		PriveLio.Diagnostics.Debugger.Assert(item != null);
-		string tag = item.gameObject.name;
+		string itemName = item.gameObject.name;
 		BMSoundHelper.Play("common_click");
 
-		if(tag.Equals("selectBtn"))
+		if(itemName.Equals("selectBtn"))
 		{
 			// Only "selectBtn" saves the choice. Other names still refresh the marks and resend
 			// SetBallSpr.
@@ -120,9 +120,8 @@ public class BallsPopupHandler : MonoBehaviour, IScrollPage, IHandlerBase, IPopu
 		Scene.SendMessage<MainSceneHandler>("SetBallSpr");
 	}
 
-	public void OpenNewBall(int idx)
+	public void OpenNewBall(int index)
 	{
-		int index = idx;
 		currentPoint = balls[index].transform.Find("currentPoint").gameObject.GetComponent<tk2dTextMesh>();
 		currentPoint.text = string.Format("{0}",GameData.TotalRollingPoint());
 
@@ -175,18 +174,18 @@ public class BallsPopupHandler : MonoBehaviour, IScrollPage, IHandlerBase, IPopu
 	public void OnClick(tk2dUIItem item)
 	{
 		PriveLio.Diagnostics.Debugger.Assert(item != null);
-		string tag = item.gameObject.name;
+		string itemName = item.gameObject.name;
 		BMSoundHelper.Play("common_click");
 
-		if(tag.Equals("closeBtn"))
+		if(itemName.Equals("closeBtn"))
 		{
 			Scene.ClosePopup("BallsPopup");
 		}
-		else if(tag.Equals("leftBtn"))
+		else if(itemName.Equals("leftBtn"))
 		{
 			scrollPage.GoToPrevPage();
 		}
-		else if(tag.Equals("rightBtn"))
+		else if(itemName.Equals("rightBtn"))
 		{
 			scrollPage.GoToNextPage();
 		}

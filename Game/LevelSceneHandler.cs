@@ -90,7 +90,7 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// 첫번째 레벨 생성
 		const float StartPosY = 5.8f;
 		
-		float nextIndex = StartPosY;
+		float posY = StartPosY;
 
 		int count = 0;
 		
@@ -105,9 +105,9 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			level.InitLevel(packageIdx, pack.levels[index]);
 			
 			// Widgets start at y 5.8 and step down 2 units, so the third level sits at 1.8.
-			level.gameObject.transform.localPosition = new Vector3(0, nextIndex, -3f);
+			level.gameObject.transform.localPosition = new Vector3(0, posY, -3f);
             
-			nextIndex -= 2f;
+			posY -= 2f;
 			
 			++count;
 		}
@@ -122,11 +122,11 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		SetScrollLength(count);
 	}
 	
-	private string SetName(string tn)
+	private string SetName(string packName)
 	{
 		// Capitalizes the first letter and lowercases the rest, so "pACK" becomes "Pack". The name
 		// needs at least one character.
-		string output = tn.Substring(0,1).ToUpper() + tn.Substring(1, tn.Length-1).ToLower();
+		string output = packName.Substring(0,1).ToUpper() + packName.Substring(1, packName.Length-1).ToLower();
 		return output;
 	}
 
@@ -153,10 +153,10 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	
 	void ShowRatePopup()
 	{
-		int index = PlayerPrefs.GetInt("RATE", 0);
+		int rateCount = PlayerPrefs.GetInt("RATE", 0);
 		
 		// Once RATE reaches 2, the rating prompt is never shown.
-		if (index >= 2)
+		if (rateCount >= 2)
 			return;
 		
 		if( GameData.CanRate() == true )

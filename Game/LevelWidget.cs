@@ -130,10 +130,10 @@ public class LevelWidget : MonoBehaviour, IHandlerBase, IWidget {
 
 	void OnClick(tk2dUIItem item)
 	{
-		string str = item.gameObject.name;
+		string itemName = item.gameObject.name;
 		BMSoundHelper.Play("common_click", false, 1.0f);
 
-		if (str.Equals("levelWidget"))
+		if (itemName.Equals("levelWidget"))
 		{
 			// PlayScene receives the pack index and the LevelInfo itself, not the level index.
 			object[] parameter = {packageIdx, level};

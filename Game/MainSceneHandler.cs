@@ -87,11 +87,11 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		if( firstLevel.Equals("NONE") )
 			return;
 		
-		var prefs = PlayerPrefs.GetString("REWARD_TIME", "NONE");
+		var rewardTime = PlayerPrefs.GetString("REWARD_TIME", "NONE");
 
 		bool canreward = false;
 		
-		if( prefs.Equals("NONE") )	// RewardTime Key Value
+		if( rewardTime.Equals("NONE") )	// RewardTime Key Value
 		{
 			canreward = true;
 		}
@@ -100,7 +100,7 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			// DateTime.Parse uses the current culture, so the stored text must parse under it.
 			// delta.Days counts full 24-hour spans: stored at 23:00 and checked at 22:59 the next
 			// day gives 0, so no reward.
-			var delta = System.DateTime.Now - System.DateTime.Parse(prefs);
+			var delta = System.DateTime.Now - System.DateTime.Parse(rewardTime);
 
 			int day = PlayerPrefs.GetInt("REWARD_DAY", -1);
 			

@@ -122,10 +122,7 @@ public class PackageSceneHandler : MonoBehaviour , IHandlerBase, IGameScene
 
 		if(clearThemeIndex >= 0)
 		{
-			object param = new object();
-			param = clearThemeIndex;
-
-			Scene.ShowPopup("ThemeClearPopup", param);
+			Scene.ShowPopup("ThemeClearPopup", clearThemeIndex);
 		}
 	}
 
@@ -157,20 +154,20 @@ public class PackageSceneHandler : MonoBehaviour , IHandlerBase, IGameScene
 
 	private void OnClick(tk2dUIItem item)
 	{
-		string tag = item.gameObject.name;
+		string itemName = item.gameObject.name;
 
-		if(tag.Equals("backBtn"))
+		if(itemName.Equals("backBtn"))
 		{
 			Scene.ChangeTo("MainScene", null);
 		}
-		else if(tag.Equals("btnPlus"))
+		else if(itemName.Equals("btnPlus"))
 		{
 			// The coin display stays hidden while the shop is open and is shown again in
 			// OnCallBackShop.
 			coin.gameObject.SetActive(false);
 			Scene.ShowPopup("ShopPopup", null, OnCallBackShop);
 		}
-		else if(tag.Equals("package(Clone)"))
+		else if(itemName.Equals("package(Clone)"))
 		{
 			PackageWidget pw = item.GetComponent<PackageWidget>();
 			if(pw == null)

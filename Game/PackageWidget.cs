@@ -21,7 +21,7 @@ public class PackageWidget : MonoBehaviour, IHandlerBase, IWidget
 	int packIdx = 0;
 	Package currentPack;
 	Sequence seq;
-	bool isPackClear;
+	bool isPackOpen;
 
 	public void InitPack(int index)
 	{
@@ -37,11 +37,11 @@ public class PackageWidget : MonoBehaviour, IHandlerBase, IWidget
 		description.text = string.Format("{0}", currentPack.description);
 
 		// The flag holds whether the pack can be opened, not whether it is cleared.
-		isPackClear = false;
+		isPackOpen = false;
 
 		if( GameData.canOpenPack(packIdx) )
 		{
-			isPackClear = true;
+			isPackOpen = true;
 
 			OpenPack(true);
 
@@ -150,10 +150,10 @@ public class PackageWidget : MonoBehaviour, IHandlerBase, IWidget
 
 	void OnClick(tk2dUIItem item)
 	{
-		string str = item.gameObject.name;
+		string itemName = item.gameObject.name;
 		BMSoundHelper.Play("common_click", false, 1.0f);
 
-		if (str.Equals("packageWidget"))
+		if (itemName.Equals("packageWidget"))
 		{
 			// LevelScene takes the pack from the saved current pack, not from a scene parameter.
 			GameData.SaveCurrentPack(packIdx);

@@ -37,9 +37,8 @@ public class ThemeClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	public void OnEnterPopup (object param)
 	{
 
-		object ps = param;
 		// param must be a boxed int theme index; it also indexes the themes data in SetBallName.
-		themeIndex = (int)ps;
+		themeIndex = (int)param;
 
 		// Marked cleared on entry, before the animation, so an early close still records it.
 		PlayerPrefs.SetInt("THEME_CLEAR"+themeIndex,1);

@@ -32,7 +32,7 @@ public class ThemeWidget : MonoBehaviour
 		exclaMark.SetActive(false);
 
 		// Packs are laid out from y 7.1 downwards, 2 units apart.
-		float height = 7.1f;
+		float posY = 7.1f;
 		int packCount = 0;
 
 		for( int i=0; i<DataContainer<Root>.Data.packages.Length; ++i)
@@ -44,8 +44,8 @@ public class ThemeWidget : MonoBehaviour
 				packCount++;
 
 				widget.InitPack(i);
-				widget.gameObject.transform.localPosition = new Vector3(0.0f, height, -1.0f);
-				height -= 2.0f;
+				widget.gameObject.transform.localPosition = new Vector3(0.0f, posY, -1.0f);
+				posY -= 2.0f;
 			}
 		}
 
@@ -54,7 +54,7 @@ public class ThemeWidget : MonoBehaviour
 		if (index == DataContainer<Root>.Data.themes.Length - 1)
 		{
 			packCount++;
-			commingSoon.transform.localPosition = new Vector3 (0.0f, height + 0.1f, -1.0f);
+			commingSoon.transform.localPosition = new Vector3 (0.0f, posY + 0.1f, -1.0f);
 		}
 		else
 		{
@@ -65,24 +65,24 @@ public class ThemeWidget : MonoBehaviour
 		SetBallSprite(index);
 
 		// Each row is 97 pixels plus 80 of padding; 3 packs give 371.
-		float height1 = (97.0f * (float)packCount) + 80.0f;
-		board.dimensions = new Vector2(587.0f, height1);
+		float boardHeight = (97.0f * (float)packCount) + 80.0f;
+		board.dimensions = new Vector2(587.0f, boardHeight);
 		Bounds boardBound = Scene.GetBound(this.board.gameObject);
 	}
 
 	public float GetThemeHeight()
 	{
-		Bounds lbd = Scene.GetBound(board.gameObject);
-		float l_height = lbd.extents.y * 2;
+		Bounds boardBounds = Scene.GetBound(board.gameObject);
+		float themeHeight = boardBounds.extents.y * 2;
 
-		return l_height;
+		return themeHeight;
 	}
 
-	string SetName(string tn)
+	string SetName(string themeName)
 	{
 		// An empty theme name throws here, because Substring needs at least one character.
-		string name = tn.Substring(0, 1).ToUpper() + tn.Substring(1, tn.Length - 1).ToLower();
-		return name;
+		string formattedName = themeName.Substring(0, 1).ToUpper() + themeName.Substring(1, themeName.Length - 1).ToLower();
+		return formattedName;
 	}
 
 	void CleanWidgets(string item)
@@ -136,10 +136,8 @@ public class ThemeWidget : MonoBehaviour
 
 	void SetBallSprite(int idx)
 	{
-		int n = idx;
-
 		// Only indices 0 to 4 change the sprite; other themes keep whatever the prefab had.
-		switch(n)
+		switch(idx)
 		{
 		case 0:
 			ball.SetSprite("ball_wooden");
