@@ -48,9 +48,9 @@ public static class AchievementReporter
 		Debugger.Assert(!ReferenceEquals(keyName, null), "AchievementReporter.ReportAchievement :: keyName is NULL.");
 		
 		string achievementName = string.Format("com.privelio.ap.rolltheballhiddenpath.achievement.{0}", keyName);
-		string refelctedName = SocialPlatformBase.GetSocialKey(achievementName);
+		string reflectedName = SocialPlatformBase.GetSocialKey(achievementName);
 		
-		Social.ReportProgress(refelctedName, 100d, success => { 
+		Social.ReportProgress(reflectedName, 100d, success => { 
 			// Saved only when the report went through, so a failed one is sent again on the next
 			// sync. Must match the "ACHIEVE_" key read in SyncAchievement.
 			if (!success)

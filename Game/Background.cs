@@ -7,10 +7,10 @@ public class Background : MonoBehaviour {
 	
 	void Start ()
 	{
-		CoFitBackground();
+		FitBackground();
 	}
 	
-	void CoFitBackground()
+	void FitBackground()
 	{
 		float baseSize = 5.6f;
 		float screenSize = cam.resolution.x;

@@ -99,8 +99,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		if (name.Equals("okBtn"))
 		{

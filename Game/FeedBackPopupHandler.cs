@@ -26,8 +26,7 @@ public class FeedBackPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		BMSoundHelper.Play("common_click");
 

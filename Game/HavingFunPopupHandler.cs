@@ -34,8 +34,7 @@ public class HavingFunPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	/// </summary>
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		BMSoundHelper.Play("common_click");
 

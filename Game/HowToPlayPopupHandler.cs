@@ -65,8 +65,7 @@ public class HowToPlayPopupHandler : MonoBehaviour, IScrollPage, IHandlerBase, I
 
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		if (name.Equals("leftBtn"))
 		{

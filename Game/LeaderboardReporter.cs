@@ -26,18 +26,18 @@ public static class LeaderboardReporter
 			}
 		}
 		
-		ReportReaderBoard("points", points);
-		ReportReaderBoard("balls", balls);
+		ReportLeaderboard("points", points);
+		ReportLeaderboard("balls", balls);
 		
 	}
 	
-	private static void ReportReaderBoard(string keyName, int score)
+	private static void ReportLeaderboard(string keyName, int score)
 	{
-		Debugger.Assert(!ReferenceEquals(keyName, null), "LeaderboardReporter.ReportReaderBoard :: keyName is NULL.");
+		Debugger.Assert(!ReferenceEquals(keyName, null), "LeaderboardReporter.ReportLeaderboard :: keyName is NULL.");
 		
 		string lb = string.Format("com.privelio.ap.rolltheballhiddenpath.leaderboard.{0}", keyName);
-		string refelctedName = SocialPlatformBase.GetSocialKey(lb);
+		string reflectedName = SocialPlatformBase.GetSocialKey(lb);
 		// The result is ignored and nothing is stored, so every sync posts both scores again.
-		Social.ReportScore(score, refelctedName, success => { });
+		Social.ReportScore(score, reflectedName, success => { });
 	}
 }

@@ -54,8 +54,7 @@ public class PausedPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		// The bool result tells the caller whether to leave the level (true for back) or resume
 		// (false).

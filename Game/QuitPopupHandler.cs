@@ -37,8 +37,7 @@ public class QuitPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		if (name.Equals("closeBtn"))
 		{

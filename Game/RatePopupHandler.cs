@@ -27,8 +27,7 @@ public class RatePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	void OnClick(tk2dUIItem item)
 	{
-		var gameObj = item.gameObject;
-		var name = gameObj.name;
+		var name = item.gameObject.name;
 
 		BMSoundHelper.Play("common_click");
 

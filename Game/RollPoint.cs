@@ -13,7 +13,6 @@ public class RollPoint : MonoBehaviour {
 
     Vector3 pointSize;
 
-    static TweenDelegate.TweenCallback adr;
     /// <summary>
     /// Resets the label so a reused pooled item does not keep the faded alpha or rotation left by
     /// its last run.
@@ -56,8 +55,8 @@ public class RollPoint : MonoBehaviour {
 
         // Random tilt within ±40 degrees around z; Beyond360 lets the quaternion plugin take the
         // literal angle.
-        TweenParms parms2 = new TweenParms().Prop("localRotation", new PlugQuaternion(new Vector3(0f, 0f, rz), EaseType.EaseOutSine, false).Beyond360());
-        seq.Insert(0.2f, HOTween.To(txtPoint.transform, 1f, parms2));
+        TweenParms rotationParms = new TweenParms().Prop("localRotation", new PlugQuaternion(new Vector3(0f, 0f, rz), EaseType.EaseOutSine, false).Beyond360());
+        seq.Insert(0.2f, HOTween.To(txtPoint.transform, 1f, rotationParms));
 
         // Fades from 0.5 s to 2.0 s, so the fade ends with the rise (0.2 + 2 = 2.2 s ends just
         // after).
