@@ -1340,8 +1340,8 @@ public class BoardManager : MonoBehaviour
 	/// </summary>
 	private void ShowFailFeedback(bool isShow, string type = "none")
 	{
-		int tutoresCount = PlayerPrefs.GetInt("tutorial2restart", 0);
-		int tutounCount = PlayerPrefs.GetInt("tutorial2undo", 0);
+		int restartTutorialCount = PlayerPrefs.GetInt("tutorial2restart", 0);
+		int undoTutorialCount = PlayerPrefs.GetInt("tutorial2undo", 0);
 		
 		if (isShow)
 		{
@@ -1355,14 +1355,14 @@ public class BoardManager : MonoBehaviour
 			
 			if (type.Equals("restart"))
 			{
-				if (tutoresCount > 0)
+				if (restartTutorialCount > 0)
 					Scene.SendMessage<PlaySceneHandler>("AnimationRestart");
 				else
 					StartCoroutine(ShowTutorial2("restart", 2.0f));
 			}
 			else if (type.Equals("undo"))
 			{
-				if (tutounCount > 0)
+				if (undoTutorialCount > 0)
 					Scene.SendMessage<PlaySceneHandler>("AnimationUnDo");
 				else
 					StartCoroutine(ShowTutorial2("undo", 2.0f));

@@ -431,7 +431,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	/// Same as ShowNextButton but without the fade-ins, used when escaping after the animation has
 	/// finished.
 	/// </summary>
-	void ShowNextButton2()
+	void ShowNextButtonWithoutFade()
 	{
 		closeBtn.GetComponent<BoxCollider>().enabled = true;
 
@@ -548,7 +548,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			}
 			else
 			{
-				ShowNextButton2();
+				ShowNextButtonWithoutFade();
 			}
 		}
 

@@ -530,7 +530,7 @@ public class GameData {
 	public static void SaveLevelAB()
 	{
 		// This only logs and then carries on; the type is still set from the postfix below.
-		if(LevelType == LEVELABTYPE.NONE) Debug.LogError("GameData.SaveLeveAB : LevelType is NONE");
+		if(LevelType == LEVELABTYPE.NONE) Debug.LogError("GameData.SaveLevelAB : LevelType is NONE");
 
 		// Any postfix other than "A" or "B" leaves LevelType as it was before it is saved.
 		string postFix = DataContainer<Data.Root>.GetPostfix();

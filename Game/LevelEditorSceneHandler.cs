@@ -104,8 +104,8 @@ public class LevelEditorSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
                 
 				if(Physics.Raycast(ray, out hit))
 				{
-					GameObject oBox = hit.collider.gameObject;
-					editorTile tile = oBox.GetComponent<editorTile>();
+					GameObject hitObject = hit.collider.gameObject;
+					editorTile tile = hitObject.GetComponent<editorTile>();
                     
 					if (tile != null)
                     {

@@ -336,7 +336,7 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 			return;
 		}
 
-		PriveLio.Diagnostics.Debugger.Assert((result != null), "PlaySceneHandler.CallBackShopPopup : result is null");
+		PriveLio.Diagnostics.Debugger.Assert((result != null), "PlaySceneHandler.CallBackClearPopup : result is null");
 		int levelIdx = DataContainer<Data.Root>.Data.gameData.record.currentLevelIndex;
 
 		// next
@@ -425,10 +425,10 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 
 		UpdateCoin();
 		// A non-null param must be a string.
-		string tag = (string)param;
+		string result = (string)param;
 
 		// close
-		if(tag.Equals("close"))
+		if(result.Equals("close"))
 		{
 			int coinCount = PriveLio.Wallet.GetItemCount("coin");
 			txtCoin.text = string.Format("{0}",coinCount);
@@ -451,25 +451,25 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 			return;
 		}
 
-		string tag = item.gameObject.name;
+		string itemName = item.gameObject.name;
 		// Any accepted click stops the restart and undo pulses.
 		StopButtonAni();
 
-		if(tag.Equals("pauseBtn"))
+		if(itemName.Equals("pauseBtn"))
 		{
 			Scene.ShowPopup("PausedPopup",null,this.OnCallBackPaused);
 		}
-		else if(tag.Equals("restartBtn"))
+		else if(itemName.Equals("restartBtn"))
 		{
 			// DWATT : 리스타트 통계
 			GameData.SaveRestartCount(packIdx,levelInfo.id);
 			boardManager.ClickRestart();
 		}
-		else if(tag.Equals("undoBtn"))
+		else if(itemName.Equals("undoBtn"))
 		{
 			boardManager.ClickUnDo();
 		}
-		else if(tag.Equals("hintBtn"))
+		else if(itemName.Equals("hintBtn"))
 		{
 			int coinCount = PriveLio.Wallet.GetItemCount("coin");
 
@@ -493,7 +493,7 @@ public class PlaySceneHandler : MonoBehaviour , IHandlerBase, IGameScene {
 				}
 			}
 		}
-		else if(tag.Equals("plusBtn"))
+		else if(itemName.Equals("plusBtn"))
 		{
 			myCoin.gameObject.SetActive(false);
 			Scene.ShowPopup("ShopPopup",null,this.OnCallBackShop);
