@@ -3,7 +3,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Xunit;
 
-/// <summary>Jobs 26 and 27: the level editor, and the game data that it and the game read.</summary>
+/// <summary>The level editor, and the game data that it and the game read.</summary>
 public class EditorTests
 {
 	[Fact]

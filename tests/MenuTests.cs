@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 3, 4, 13 to 18: the package and level screens, the ball, how-to-play, shop, daily reward,
+/// <summary>The package and level screens, the ball, how-to-play, shop, daily reward,
 /// theme clear and rating popups.</summary>
 public class MenuTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5 to 11: playing a level (tap and slide control, special tiles, undo, restart, hint), the
+/// <summary>Playing a level (tap and slide control, special tiles, undo, restart, hint), the
 /// clear popup, the pause popup and the tutorials. Taps follow the levels' solves (Assets/Data/text/B/Solve.txt) at the tiles' world positions.</summary>
 public class PlayTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 20 to 25: the popups that no screen opens, shown with the player's `popup`.</summary>
+/// <summary>The popups that no screen opens, shown with the player's `popup`.</summary>
 public class PopupTests
 {
 	[Fact]

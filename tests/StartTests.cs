@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 12, 16 (its start) and 19: the boot chain, the main screen and its popups.</summary>
+/// <summary>The boot chain, the main screen and its popups.</summary>
 public class StartTests
 {
 	[Fact]
